@@ -1,0 +1,152 @@
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.Hardware;
+using Android.Locations;
+using Android.OS;
+using Android.Views;
+using GameDreamFactoryAndroidBase;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using System;
+using System.Collections.Generic;
+using Application = Android.App.Application;
+using Environment = Android.OS.Environment;
+using Uri = Android.Net.Uri;
+using Build = Android.OS.Build;
+
+namespace EnumChildAnchorIndices
+{
+    [Activity(Label = "游戏梦工厂", Name = "com.GameDreamFactoryAndroid.activities.MainActivity",
+        MainLauncher = true, Icon = "@drawable/icon", Theme = "@style/Theme.Splash",
+        AlwaysRetainTaskState = true, LaunchMode = LaunchMode.SingleInstance,
+        ScreenOrientation = ScreenOrientation.Sensor, ConfigurationChanges = ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden | ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
+    [IntentFilter(new[] { Intent.ActionView }, Categories = new[] { Intent.CategoryDefault, Intent.CategoryBrowsable }, DataScheme = "GameDreamFactory")]
+    public class Activity1 : ActivityBase
+    {
+        public static AndroidGameActivity InstanceField;
+        // The static instance is set before the game is built, since later code reads
+        // Activity1.InstanceField.
+        protected override void OnCreate(Bundle bundle)
+        {
+            base.OnCreate(bundle);
+            InstanceField = this;
+            var game = new PeekBits();
+            var view = (View)game.Services.GetService(typeof(View));
+            SetContentView(view);
+            // The crash handler is installed only after game.Run returns.
+            game.Run();
+            MF_UNCHECKED.m_WaveBuffer().init(this);
+        }
+
+        // A null path skips rescanning and reports the current index. File contents stay null
+        // here; callers load them later through ReadAllBytes.
+        public override void GetAllFiles(string path, Dictionary<string, byte[]> files)
+        {
+            if (path != null)
+            {
+                // Scanning runs on the thread pool, so this loop may see MF_STRING before the new
+                // scan fills it.
+                MF_SEPARATOR.MF_POPUP(path);
+            }
+            foreach (var item in MF_SEPARATOR.MF_STRING)
+            {
+                files[item.Key] = null;
+            }
+        }
+
+
+        // Lookup keys are lower-cased full paths, so the path must already be lower case to match.
+        public override byte[] ReadAllBytes(string path)
+        {
+            if (MF_SEPARATOR.SetGlobalLocale.TryGetValue(path, out var control))
+            {
+                return control.Bytes;
+            }
+            else
+            {
+                return null;
+            }
+        }
+
+
+        public override void RegisterListener(Sensor sensor, SensorDelay delay)
+        {
+            var sensorManager = (SensorManager)GetSystemService(Context.SensorService);
+            sensorManager.RegisterListener(new SetForm(), sensor, delay);
+        }
+
+
+        public override void RequestLocationUpdates(string provider, long minTime, float minDistance)
+        {
+            var locationManager = (LocationManager)GetSystemService(Context.LocationService);
+            // The caller's minTime and minDistance are ignored; updates are always requested at 16
+            // ms and 0 distance.
+            locationManager.RequestLocationUpdates(provider, 16, 0, new Form修改窗口());
+        }
+
+        public override bool OnCreateOptionsMenu(IMenu menu)
+        {
+            if (GetLocales.InstanceField.GameMain != null)
+            {
+                GetLocales.InstanceField.GameMain.OnCreateOptionsMenu(menu);
+            }
+            else if (GetLocales.InstanceField.GetNotifyIcon != null)
+            {
+                GetLocales.InstanceField.GetNotifyIcon.Invoke(GetLocales.InstanceField.FormBase_MouseDown, new Object[] { menu });
+            }
+            // The game is notified first, then the base result is returned unchanged.
+            return base.OnCreateOptionsMenu(menu);
+        }
+
+        public override bool OnOptionsItemSelected(IMenuItem item)
+        {
+            if (GetLocales.InstanceField.GameMain != null)
+            {
+                GetLocales.InstanceField.GameMain.OnOptionsItemSelected(item);
+            }
+            else if (GetLocales.InstanceField.FontList_Load != null)
+            {
+                GetLocales.InstanceField.FontList_Load.Invoke(GetLocales.InstanceField.FormBase_MouseDown, new Object[] { item });
+            }
+            return base.OnOptionsItemSelected(item);
+        }
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            if (GetLocales.InstanceField.GameMain != null)
+            {
+                GetLocales.InstanceField.GameMain.OnActivityResult(requestCode, resultCode, data);
+            }
+            else if (GetLocales.InstanceField.AllFontsStartIndex != null)
+            {
+                GetLocales.InstanceField.AllFontsStartIndex.Invoke(GetLocales.InstanceField.FormBase_MouseDown, new Object[] { requestCode, resultCode, data });
+            }
+            base.OnActivityResult(requestCode, resultCode, data);
+            // Runs after the game's handler so the folder picker result is handled whatever the
+            // game did.
+            MF_SEPARATOR.OnActivityResult(requestCode, resultCode, data);
+        }
+
+        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
+        {
+            if (GetLocales.InstanceField.GameMain != null)
+            {
+                GetLocales.InstanceField.GameMain.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+            }
+            else if (GetLocales.InstanceField.AllFontsSectionIndex != null)
+            {
+                GetLocales.InstanceField.AllFontsSectionIndex.Invoke(GetLocales.InstanceField.FormBase_MouseDown, new Object[] { requestCode, permissions, grantResults });
+            }
+            base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+            // Only a single granted permission for this request code triggers FontList_DragDrop;
+            // any denial or multiple results do nothing.
+            if (requestCode == PeekBits.RecentlyUsedSectionIndex)
+            {
+                if (grantResults.Length == 1 && grantResults[0] == Permission.Granted)
+                {
+                    PeekBits.InstanceField.FontList_DragDrop();
+                }
+            }
+        }
+    }
+}

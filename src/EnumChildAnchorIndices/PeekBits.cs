@@ -1,0 +1,533 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using Android.Content.PM;
+using AndroidX.Core.App;
+using AndroidX.Core.Content;
+using IXBETRA.Framework.MonoGame;
+using GameDreamFactoryAndroidBase;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Input.Touch;
+
+
+namespace EnumChildAnchorIndices
+{
+    public class PeekBits : Game
+    {
+        public static PeekBits InstanceField;
+        public static int RecentlyUsedSectionIndex = 1;
+        private const string SdCard = "sdcard";
+        private const string Storage = "storage";
+        private const string EmulatedStorage = "storage/emulated/0";
+        private const string GameFolder = "!GameDreamFactory";
+        private List<string> gameFolders = new List<string> {GameFolder, "." + GameFolder};
+        private const string Separator = "/";
+        private const string IXBETRALibs = Separator+ "IXBETRA.Libs" + Separator;
+        private const string Download = "Download";
+        
+        private string libsPath;
+        private string statusMessage;
+        
+        private GraphicsDeviceManager graphics;
+        private SpriteBatch spriteBatch;
+        private SpriteFont font;
+        private static bool storageReadable;
+        private object[] unloadArgs;
+        private object[] gameTimeArgs;
+        private ListBox listBox;
+
+        public PeekBits()
+        {
+            InstanceField = this;
+            graphics = new GraphicsDeviceManager(this);
+            Content.RootDirectory = "Content";
+            graphics.IsFullScreen = true;
+            //大きさはAndroid側の解像度にしている
+            graphics.SupportedOrientations = DisplayOrientation.LandscapeLeft | DisplayOrientation.LandscapeRight;
+        }
+		
+		private System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args) 
+		{
+			var tName = new System.Reflection.AssemblyName(args.Name);
+			if (MF_SEPARATOR.WorkingBufferSizeMin)
+            {
+                foreach (var kvp in MF_SEPARATOR.SetGlobalLocale)
+                {
+                    var fullPath = kvp.Value.FullPath;
+                    if (fullPath.EndsWith($"{Separator}{tName.Name}.dll", StringComparison.OrdinalIgnoreCase) ||
+                        fullPath.EndsWith($"{Separator}{tName.Name}.exe", StringComparison.OrdinalIgnoreCase))
+                    {
+                        return System.Reflection.Assembly.Load(kvp.Value.Bytes);
+                    }
+                }
+            } 
+            else
+            {
+                string path = libsPath + tName.Name + ".dll";
+                
+                if (!File.Exists(path))
+                {
+                    path = libsPath + tName.Name + ".exe";
+                }
+                
+                return System.Reflection.Assembly.LoadFile(path);
+            }
+            return null;
+        }
+
+        // LoadContentメソッド
+        protected override void LoadContent()
+        {
+            try
+            {
+                spriteBatch = new SpriteBatch(GraphicsDevice);
+
+                font = Content.Load<SpriteFont>("Font");
+
+                Texture2DHelper.Init(GraphicsDevice, spriteBatch);
+                
+                var di = new Java.IO.File("/sdcard");
+                if (!di.CanRead())
+                {
+                    storageReadable = false;
+                    statusMessage = "[No WriteExternalStorage Permission]";
+                    
+                    if (ContextCompat.CheckSelfPermission(Activity1.InstanceField, Android.Manifest.Permission.WriteExternalStorage) != (int)global::Android.Content.PM.Permission.Granted)
+                    {
+                        ActivityCompat.RequestPermissions(Activity1.InstanceField, new[]{Android.Manifest.Permission.WriteExternalStorage}, RecentlyUsedSectionIndex);
+                    }
+                }
+                else
+                {
+                    FontList_DragDrop();
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+                
+                RecentlyUsedList("log.txt", ex);
+            }
+        }
+		
+		public void FontList_DragDrop()
+        {
+            try
+            {
+                storageReadable = true;
+                statusMessage = null;
+
+                string path = null;
+                try
+                {
+                    string extStorageApplicationDataDirectory = "/storage";
+                    var di = new Java.IO.File(extStorageApplicationDataDirectory);
+                    if (di.CanRead())
+                    {
+                        foreach (var item in Directory.GetDirectories(extStorageApplicationDataDirectory))
+                        {
+                            try
+                            {
+                                foreach (var item2 in Directory.GetDirectories(item))
+                                {
+                                    foreach (var item3 in gameFolders)
+                                    {
+                                        if (item2.EndsWith($"{Separator}{item3}", StringComparison.Ordinal))
+                                        {
+                                            path = $"{Separator}{item}{Separator}{item3}{IXBETRALibs}";
+                                            break;
+                                        }
+                                    }
+                                    if (path != null)
+                                    {
+                                        break;
+                                    }
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                Console.WriteLine(ex);
+                            }
+                        }
+
+                    }
+                }
+                catch (Exception)
+                {
+                }
+                
+                if (path == null)
+                {
+                    string folder = $"{Separator}sdcard{Separator}{Download}{Separator}";
+                    foreach (var item in gameFolders)
+                    {
+                        path = $"{Separator}{SdCard}{Separator}{item}{IXBETRALibs}";
+                        if (!Directory.Exists(path))
+                        {
+                            path = $"{Separator}{EmulatedStorage}{Separator}{item}{IXBETRALibs}";
+                        }
+                        if (!Directory.Exists(path))
+                        {
+                            path = $"{folder}{item}{Separator}{item}{IXBETRALibs}";
+                        }
+                        if (!Directory.Exists(path))
+                        {
+                            path = $"{folder}{item}{IXBETRALibs}";
+                        }
+                        if (Directory.Exists(path))
+                        {
+                            break;
+                        }
+                    }
+                }
+
+                if (!Directory.Exists($"{path}FormXTextures{Separator}"))
+                {
+                    string errMsg = $"    [Not Found]";
+                    statusMessage = $"{Separator}{EmulatedStorage}{Separator}{GameFolder}{IXBETRALibs}" + $"{errMsg}{Environment.NewLine}" + 
+                                   $"{Separator}{SdCard}{Separator}{GameFolder}{IXBETRALibs}" + $"{errMsg}{Environment.NewLine}" + 
+                                   $"{Separator}SD{Separator}{GameFolder}{IXBETRALibs}" + $"{errMsg}{Environment.NewLine}";
+                    
+                    statusMessage += statusMessage.Replace(GameFolder, "." + GameFolder);
+
+                    return;
+                }
+                try
+                {
+                    // ファイルがあるかどうか
+                    Directory.GetFiles(path);
+                }
+                catch (Exception ex)
+                {
+                    statusMessage = ex.Message + "\r\n" + "[No Permission]";
+                    return;
+                }
+
+                libsPath = path;
+
+                LoadCore();
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+                
+                RecentlyUsedList("log.txt", ex);
+            }
+        }
+		
+		private void LoadCore() 
+		{
+			 try
+             {
+                 bool existsAssemblyFlag = false;
+                foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    if (!assembly.GlobalAssemblyCache && assembly.FullName.StartsWith("GameDreamFactoryAndroidCore,", StringComparison.Ordinal))
+                    {
+                        existsAssemblyFlag = true;
+                        break;
+                    }
+                }
+
+                Type targetType = null;
+				if (!existsAssemblyFlag) 
+				{
+					AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
+					Assembly asm = null;
+					if (MF_SEPARATOR.WorkingBufferSizeMin)
+                    {
+                         foreach (var kvp in MF_SEPARATOR.SetGlobalLocale)
+                         {
+                             if (kvp.Value.FullPath.EndsWith($"{Separator}GameDreamFactoryAndroidCore.dll", StringComparison.OrdinalIgnoreCase))
+                             {
+                                 asm = System.Reflection.Assembly.Load(kvp.Value.Bytes);
+                                 break;
+                             }
+                         }
+                    }
+                    else
+                    {
+                        asm = Assembly.LoadFile(libsPath + "GameDreamFactoryAndroidCore.dll");
+                    }
+                    
+                    if (asm == null)
+                    {
+                        return;
+                    }
+					
+					Type[] types = asm.GetTypes();
+					var args = new object[]{graphics, spriteBatch, GraphicsDevice, Content, this, Activity1.InstanceField};
+					foreach (var type in types)
+					{
+						foreach(var constructor in type.GetConstructors(BindingFlags.Instance | BindingFlags.Public))
+						{
+							var parameters = constructor.GetParameters();
+							if (parameters.Length == args.Length && parameters[0].ParameterType == graphics.GetType()) 
+							{
+								targetType = type;
+								break;
+							}
+						}
+					}
+
+					GetLocales.InstanceField.FormBase_MouseDown = Activator.CreateInstance(targetType, BindingFlags.Instance | BindingFlags.Public, null, args, CultureInfo.CurrentCulture);
+				}
+			 	GetLocales.InstanceField.RefreshData = targetType.GetMethod("Update");
+				GetLocales.InstanceField.TextContextMenuStrip = targetType.GetMethod("Draw");
+				GetLocales.InstanceField.DropDownClosed = targetType.GetMethod("UnloadContent");
+				GetLocales.InstanceField.FontList_DragEnter = targetType.GetMethod("OnSensorChanged");
+				GetLocales.InstanceField.RecentlyUsed = targetType.GetMethod("OnLocationChanged");
+				GetLocales.InstanceField.GetNotifyIcon = targetType.GetMethod("OnCreateOptionsMenu");
+				GetLocales.InstanceField.FontList_Load = targetType.GetMethod("OnOptionsItemSelected");
+				GetLocales.InstanceField.ControlHider = targetType.GetMethod("Notify");
+				GetLocales.InstanceField.AllFontsStartIndex = targetType.GetMethod("OnActivityResult");
+				GetLocales.InstanceField.AllFontsSectionIndex = targetType.GetMethod("OnRequestPermissionsResult");
+				GetLocales.InstanceField.GameMain = GetLocales.InstanceField.FormBase_MouseDown as GameBase;
+			}catch(Exception ex) {
+				Console.WriteLine(ex);
+				RecentlyUsedList("log.txt", ex);
+			}
+		}
+		
+		public static void RecentlyUsedList(string fileName, object str)
+        {
+            string gd_infoPath2 = $"{Separator}{SdCard}{Separator}{GameFolder}{Separator}{fileName}";
+            File.WriteAllText(gd_infoPath2, $"{str}", Encoding.UTF8);
+        }
+
+        protected override void UnloadContent()
+        {
+            if (GetLocales.InstanceField.GameMain != null)
+            {
+                GetLocales.InstanceField.GameMain.UnloadContent();
+            } 
+            else
+            {
+                GetLocales.InstanceField.DropDownClosed?.Invoke(GetLocales.InstanceField.FormBase_MouseDown, unloadArgs = unloadArgs ?? new object[]{});
+            }
+        }
+
+        protected override void Update(GameTime gameTime)
+        {
+            if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
+                Exit();
+
+            if (GetLocales.InstanceField.GameMain != null)
+            {
+                GetLocales.InstanceField.GameMain.Update(gameTime);
+            } 
+            else if (GetLocales.InstanceField.RefreshData != null)
+            {
+                // インスタンスのUpdateメソッド呼び出し
+                gameTimeArgs = gameTimeArgs ?? new object[1];
+                gameTimeArgs[0] = gameTime;
+                GetLocales.InstanceField.RefreshData.Invoke(GetLocales.InstanceField.FormBase_MouseDown, gameTimeArgs);
+            } 
+            else if (MF_SEPARATOR.SetGlobalLocale.Count != 0 && MF_SEPARATOR.UpdateSampleText)
+            {
+                LoadCore();
+            } 
+            else if (storageReadable)
+            {
+                if (listBox == null)
+                {
+                    listBox = new ListBox();
+                    listBox.font = font;
+                    listBox.GraphicsDevice = GraphicsDevice;
+                    listBox.spriteBatch = spriteBatch;
+                    listBox.Items.Add(new ListBoxItem("Select " + GameFolder +" folder", null));
+                    listBox.AddItems();
+                }
+                listBox.Update();
+            }
+            base.Update(gameTime);
+        }
+
+        // Drawメソッド
+        protected override void Draw(GameTime gameTime)
+        {	
+            if (GetLocales.InstanceField.GameMain != null)
+            {
+                GetLocales.InstanceField.GameMain.Draw(gameTime);
+            }
+            else if (GetLocales.InstanceField.TextContextMenuStrip != null)
+            {
+                // インスタンスのDrawメソッド呼び出し
+                gameTimeArgs = gameTimeArgs ?? new object[1];
+                gameTimeArgs[0] = gameTime;
+                GetLocales.InstanceField.TextContextMenuStrip.Invoke(GetLocales.InstanceField.FormBase_MouseDown, gameTimeArgs);
+            } 
+            else if (statusMessage != null)
+            {
+                GraphicsDevice.Clear(Color.CornflowerBlue);
+
+                spriteBatch.Begin();
+                spriteBatch.DrawString(font, statusMessage, new Vector2(10, 10), Color.White, 0, Vector2.Zero, 3, SpriteEffects.None, 0);
+                
+                if (storageReadable)
+                {
+                    listBox.Draw();
+                    if (MF_SEPARATOR.SetGlobalLocale.Count != 0)
+                    {
+                        Texture2DHelper.FillRectangle(0,0, graphics.PreferredBackBufferWidth, graphics.PreferredBackBufferHeight, Color.Black * 0.5f);
+                        spriteBatch.DrawString(font, ">", new Vector2(MF_SEPARATOR.SetGlobalLocale.Count, 0), Color.White, 0, Vector2.Zero, 3, SpriteEffects.None, 0);
+                    }
+                }
+                
+                spriteBatch.End();
+            }
+
+            base.Draw(gameTime);
+        }
+    }
+
+    public class ListBox
+    {
+        public int ComboBoxMultiline;
+        public int OCM_COMMAND;
+        public int Top = 500;
+        public int Left = 10;
+        private int ItemWidth = 1200;
+        private int ItemHeight = 50;
+        private int ItemMargin = 10;
+        public List<ListBoxItem> Items = new List<ListBoxItem>();
+
+        private int DeleteButtonWidth = 50;
+        private Vector2 OldPosition;
+        private bool IsClickDeleteButton = false;
+
+        public GraphicsDevice GraphicsDevice;
+        public SpriteBatch spriteBatch;
+        public SpriteFont font;
+
+        public sealed class SystemColors
+        {
+            public static Color Control = new Color(240, 240, 240, 255);
+        }
+
+        public void Update()
+        {
+            ComboBoxMultiline = -1;
+            IsClickDeleteButton = false;
+            TouchCollection s = TouchPanel.GetState();
+            if (s.Count != 0)
+            {
+                Vector2 pos = s[0].Position;
+                for (int i = 0; i < Items.Count; i++)
+                {
+                    int a = Top + (ItemHeight + ItemMargin) * i;
+                    if (Left < pos.X && pos.X < (Left + ItemWidth) && a < pos.Y && pos.Y < (a + ItemHeight))
+                    {
+                        ComboBoxMultiline = i;
+                        if (OldPosition == pos)
+                        {
+                            if (OCM_COMMAND < 5)
+                            {
+                                OCM_COMMAND++;
+                            }
+                        }
+                        else
+                        {
+                            OCM_COMMAND = 0;
+                            OldPosition = pos;
+                        }
+                        if ((Left + ItemWidth - DeleteButtonWidth) < pos.X)
+                        {
+                            IsClickDeleteButton = true;
+                        }
+                        
+                    }
+                }
+            }
+        }
+
+        public void Draw()
+        {
+            for (int i = 0; i < Items.Count; i++)
+            {
+                var item = Items[i];
+                int top = Top + ((ItemHeight + ItemMargin) * i);
+                int left = Left;
+
+                Color c = SystemColors.Control;
+                Color c2 = Color.LightGray;
+                if (ComboBoxMultiline == i)
+                {
+                    if (OCM_COMMAND >= 5)
+                    {
+                        OCM_COMMAND++;
+                        c = Color.Blue;
+                        top += 5;
+                        left += 5;
+
+                        if (IsClickDeleteButton)
+                        {
+                            c2 = Color.Red;
+                        }
+
+
+                    }
+                    else
+                    {
+                        c = Color.SkyBlue;
+                    }
+
+                    if ((OCM_COMMAND == 10 && MF_SEPARATOR.SetGlobalLocale.Count == 0))
+                    {
+                        if (IsClickDeleteButton && ComboBoxMultiline != 0)
+                        {
+                            MF_SEPARATOR.CompressDir(item.Value.ToString());
+                            var o = Items[0];
+                            Items.Clear();
+                            Items.Add(o);
+                            AddItems();
+                        }
+                        else
+                        {
+                            MF_SEPARATOR.MF_POPUP(item.Value);
+                        }
+                    }
+
+                }
+
+
+                Texture2DHelper.FillRectangle(left, top, ItemWidth, ItemHeight, c);
+                spriteBatch.DrawString(font, item.Key, new Vector2(left, top), Color.Black, 0, Vector2.Zero, 3, SpriteEffects.None, 0);
+                if (i != 0)
+                {
+                    Texture2DHelper.FillRectangle(left + ItemWidth - DeleteButtonWidth, top, DeleteButtonWidth, ItemHeight, c2);
+                    spriteBatch.DrawString(font, "X", new Vector2(left + ItemWidth - DeleteButtonWidth + 8, top), Color.Black, 0, Vector2.Zero, 3, SpriteEffects.None, 0);
+                }
+            }
+        }
+
+
+        public void AddItems()
+        {
+            MF_SEPARATOR.GetFile(out string _, out string _, out string _, out Dictionary<string, string> dic);
+            if (dic != null)
+            {
+                foreach (var item in dic)
+                {
+                    Items.Add(new ListBoxItem(item.Key, item.Value));
+                }
+            }
+        }
+    }
+
+    public class ListBoxItem
+    {
+        public string Key;
+        public string Value;
+        public ListBoxItem(string key, string value)
+        {
+            Key = key;
+            Value = value;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using Android.Hardware;
+using System;
+
+namespace EnumChildAnchorIndices
+{
+    //自定义监听器类，实现SensorEventListener接口
+    public class SetForm : Java.Lang.Object, ISensorEventListener
+    {
+        /// <summary>
+        /// Forwards to the game, or to the reflected fallback when no GameBase is set.
+        /// </summary>
+        public void OnSensorChanged(SensorEvent sensorEvent)
+        {
+            if (GetLocales.InstanceField.GameMain != null)
+            {
+                GetLocales.InstanceField.GameMain.OnSensorChanged(sensorEvent);
+            }
+            else if (GetLocales.InstanceField.FontList_DragEnter != null)
+            {
+                GetLocales.InstanceField.FontList_DragEnter.Invoke(GetLocales.InstanceField.FormBase_MouseDown, new Object[] { sensorEvent });
+            }
+        }
+
+        /// <summary>
+        /// Accuracy changes are ignored.
+        /// </summary>
+        public void OnAccuracyChanged(Sensor sensor, SensorStatus accuracy)
+        {
+        }
+    }
+}
