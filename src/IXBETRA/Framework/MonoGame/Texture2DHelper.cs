@@ -39,8 +39,8 @@ namespace IXBETRA.Framework.MonoGame
         {
             // The 1x1 texture is scaled by width and height, so a rectangle of 30x10 draws one
             // texel stretched 30 by 10.
-            SpriteBatch.Draw(Get(color), new Vector2(x, y), null, null, null, 0f,
-                new Vector2(width, height), Color.White, 0, 0);
+            SpriteBatch.Draw(Get(color), new Vector2(x, y), null, Color.White, 0f, Vector2.Zero,
+                new Vector2(width, height), SpriteEffects.None, 0f);
         }
     }
 
