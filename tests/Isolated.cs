@@ -107,7 +107,7 @@ public static class Isolated
         Make(folder + "/");
         foreach (var name in new[] { "GameDreamFactoryAndroidCore.dll", "CoreParts.dll" })
         {
-            File.Copy(coreDir + name, Path.Combine(Sdcard, folder, name));
+            File.Copy(coreDir + name, Path.Combine(Sdcard, folder, name), true);
         }
     }
 
