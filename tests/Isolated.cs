@@ -160,5 +160,5 @@ public static class Isolated
         return (T)type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).GetValue(owner is Type ? null : owner);
     }
 
-    public static List<string> CallsOf(object core) => Field<List<string>>(core, "Calls");
+    public static List<string> CallsOf(object core) => new List<string>(Field<List<string>>(core, "Calls").ToArray());
 }

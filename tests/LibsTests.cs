@@ -15,78 +15,71 @@ public class LibsTests
     private const string Libs = "!GameDreamFactory/IXBETRA.Libs";
     private const string WriteExternalStorage = Android.Manifest.Permission.WriteExternalStorage;
 
-    private static object EnumCore() => GetLocales.InstanceField.FormBase_MouseDown;
-    private static object ContentTypeCore() => ContentCompressedLz4.InstanceField.ContentManagerHelper;
-    private static Activity EnumActivity() => EnumChildAnchorIndices.Activity1.InstanceField;
-    private static Activity ContentTypeActivity() => Content_Type.Activity1.InstanceField;
-
     [Fact]
     public void EnumChildAnchorIndices_runs_the_core_of_the_libs_folder_through_GameBase()
     {
         if (Spawn(this)) return;
-        RunsTheCore("EnumChildAnchorIndices.Activity1", EnumCore, EnumActivity);
-        Assert.Same(EnumCore(), GetLocales.InstanceField.GameMain);
+        RunsTheCore(Versions.Enum);
+        Assert.Same(Versions.Enum.Core(), GetLocales.InstanceField.GameMain);
     }
 
     [Fact]
     public void Content_Type_runs_the_core_of_the_libs_folder_through_reflection()
     {
         if (Spawn(this)) return;
-        RunsTheCore("Content_Type.Activity1", ContentTypeCore, ContentTypeActivity);
+        RunsTheCore(Versions.ContentType);
         Assert.Null(ContentCompressedLz4.InstanceField.GameMain);
-        Assert.Equal("PlainCore", ContentTypeCore().GetType().Name);
+        Assert.Equal("PlainCore", Versions.ContentType.Core().GetType().Name);
     }
 
     // The core is created with the launcher's objects, its library is loaded from its folder, and
     // it gets each frame, the activity's events and, at the end, UnloadContent.
-    private static void RunsTheCore(string activity, Func<object> core, Func<Activity> activityOf)
+    private static void RunsTheCore(Versions version)
     {
         MakeCore(Libs);
         Make(Libs + "/FormXTextures/");
-        Launch(activity, game =>
+        Launch(version.Activity, game =>
         {
-            Until(() => core() != null && CallsOf(core()).Contains("Draw"), "the core's first frame");
-            Assert.Equal("new " + activity, CallsOf(core())[0]);
-            Assert.Contains("Update", CallsOf(core()));
+            Until(() => version.Core() != null && version.CoreCalls.Contains("Draw"), "the core's first frame");
+            Assert.Equal("new " + version.Activity, version.CoreCalls[0]);
+            Assert.Contains("Update", version.CoreCalls);
             var library = AppDomain.CurrentDomain.GetAssemblies().Single(a => a.GetName().Name == "CoreParts");
             Assert.Equal("/sdcard/" + Libs + "/CoreParts.dll", library.Location);
 
-            var activityObject = activityOf();
-            activityObject.OnCreateOptionsMenu(null);
-            activityObject.OnOptionsItemSelected(null);
-            activityObject.GetType().GetMethod("OnActivityResult", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(activityObject, new object[] { 5, Result.Ok, null });
-            activityObject.OnRequestPermissionsResult(9, new[] { WriteExternalStorage }, new[] { Permission.Granted });
+            version.ActivityOf().OnCreateOptionsMenu(null);
+            version.ActivityOf().OnOptionsItemSelected(null);
+            version.ActivityResult(5, Result.Ok, null);
+            version.ActivityOf().OnRequestPermissionsResult(9, new[] { WriteExternalStorage }, new[] { Permission.Granted });
             Assert.Equal(new[] { "OnCreateOptionsMenu", "OnOptionsItemSelected", "OnActivityResult 5 Ok", "OnRequestPermissionsResult 9" },
-                CallsOf(core()).Where(call => call.StartsWith("On")));
+                version.CoreCalls.Where(call => call.StartsWith("On")));
         });
-        Assert.Equal("UnloadContent", CallsOf(core()).Last());
+        Assert.Equal("UnloadContent", version.CoreCalls.Last());
     }
 
     [Fact]
     public void EnumChildAnchorIndices_asks_for_storage_then_searches()
     {
         if (Spawn(this)) return;
-        AsksForStorageThenSearches("EnumChildAnchorIndices.Activity1", "statusMessage", "listBox", EnumActivity);
+        AsksForStorageThenSearches(Versions.Enum);
     }
 
     [Fact]
     public void Content_Type_asks_for_storage_then_searches()
     {
         if (Spawn(this)) return;
-        AsksForStorageThenSearches("Content_Type.Activity1", "statusText", "folderList", ContentTypeActivity);
+        AsksForStorageThenSearches(Versions.ContentType);
     }
 
     // Without /sdcard the game asks for the permission (the stand-in's user allows) and searches
     // once it is granted.
-    private static void AsksForStorageThenSearches(string activity, string status, string list, Func<Activity> activityOf)
+    private static void AsksForStorageThenSearches(Versions version)
     {
         Assert.False(Directory.Exists(Sdcard));
-        Launch(activity, game =>
+        Launch(version.Activity, game =>
         {
-            Until(() => Field<object>(game, list) != null, "the games list");
-            Assert.Equal(Permission.Granted, ContextCompat.CheckSelfPermission(activityOf(), WriteExternalStorage));
-            Assert.Contains("[Not Found]", Field<string>(game, status));
+            Until(() => Field<object>(game, version.List) != null, "the games list");
+            Assert.Equal(Permission.Granted, ContextCompat.CheckSelfPermission(version.ActivityOf(), WriteExternalStorage));
+            Assert.Contains("[Not Found]", Field<string>(game, version.Status));
         });
     }
 
@@ -94,29 +87,29 @@ public class LibsTests
     public void EnumChildAnchorIndices_searches_only_for_one_granted_storage_permission()
     {
         if (Spawn(this)) return;
-        SearchesOnlyForOneGrant("EnumChildAnchorIndices.Activity1", "statusMessage", EnumCore, EnumActivity);
+        SearchesOnlyForOneGrant(Versions.Enum);
     }
 
     [Fact]
     public void Content_Type_searches_only_for_one_granted_storage_permission()
     {
         if (Spawn(this)) return;
-        SearchesOnlyForOneGrant("Content_Type.Activity1", "statusText", ContentTypeCore, ContentTypeActivity);
+        SearchesOnlyForOneGrant(Versions.ContentType);
     }
 
     // A libs folder counts only with FormXTextures/; a folder without the core leaves an error in
     // log.txt; a permission result searches again only for request code 1 with one grant.
-    private static void SearchesOnlyForOneGrant(string activity, string status, Func<object> core, Func<Activity> activityOf)
+    private static void SearchesOnlyForOneGrant(Versions version)
     {
         MakeCore(Libs);
-        Launch(activity, game =>
+        Launch(version.Activity, game =>
         {
-            Until(() => Field<string>(game, status) != null, "the status text");
-            Assert.Contains("/sdcard/" + Libs + "/    [Not Found]", Field<string>(game, status));
+            Until(() => Field<string>(game, version.Status) != null, "the status text");
+            Assert.Contains("/sdcard/" + Libs + "/    [Not Found]", Field<string>(game, version.Status));
 
             Make(Libs + "/FormXTextures/");
             File.Delete(Path.Combine(Sdcard, Libs, "GameDreamFactoryAndroidCore.dll"));
-            var search = activityOf();
+            var search = version.ActivityOf();
             search.OnRequestPermissionsResult(1, new[] { WriteExternalStorage }, new[] { Permission.Granted });
             Assert.Contains("GameDreamFactoryAndroidCore.dll", File.ReadAllText("/sdcard/!GameDreamFactory/log.txt"));
 
@@ -124,9 +117,9 @@ public class LibsTests
             search.OnRequestPermissionsResult(1, new[] { WriteExternalStorage }, new[] { Permission.Denied });
             search.OnRequestPermissionsResult(1, new[] { WriteExternalStorage, WriteExternalStorage }, new[] { Permission.Granted, Permission.Granted });
             search.OnRequestPermissionsResult(2, new[] { WriteExternalStorage }, new[] { Permission.Granted });
-            Assert.Null(core());
+            Assert.Null(version.Core());
             search.OnRequestPermissionsResult(1, new[] { WriteExternalStorage }, new[] { Permission.Granted });
-            Assert.NotNull(core());
+            Assert.NotNull(version.Core());
         });
     }
 }

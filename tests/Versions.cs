@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using Android.App;
+using EnumChildAnchorIndices;
+using Content_Type;
+using GameDreamFactoryAndroidBase;
+using static Isolated;
+
+/// <summary>What the tests reach in each version of the launcher.</summary>
+public record Versions(string Activity, string Status, string List, Func<object> Core, Func<ActivityBase> ActivityOf,
+    Func<int> Indexed, Func<bool> IndexDone, Action<string> Delete)
+{
+    public static readonly Versions Enum = new Versions("EnumChildAnchorIndices.Activity1", "statusMessage", "listBox",
+        () => GetLocales.InstanceField.FormBase_MouseDown, () => (ActivityBase)EnumChildAnchorIndices.Activity1.InstanceField,
+        () => MF_SEPARATOR.SetGlobalLocale.Count, () => MF_SEPARATOR.UpdateSampleText, MF_SEPARATOR.CompressDir);
+
+    public static readonly Versions ContentType = new Versions("Content_Type.Activity1", "statusText", "folderList",
+        () => ContentCompressedLz4.InstanceField.ContentManagerHelper, () => (ActivityBase)Content_Type.Activity1.InstanceField,
+        () => AssetName.ReadAssetEffect.Count, () => AssetName.ImeKeyUp, AssetName.DicTouchButtonDef);
+
+    public List<string> CoreCalls => CallsOf(Core());
+
+    public void ActivityResult(int requestCode, Result resultCode, Android.Content.Intent data) =>
+        ActivityOf().GetType().GetMethod("OnActivityResult", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(ActivityOf(), new object[] { requestCode, resultCode, data });
+
+    /// <summary>
+    /// A finger (the mouse, through xdotool) held still on list item i, or on its "X", until the
+    /// condition holds.
+    /// </summary>
+    public static void Hold(int item, bool onDelete, Func<bool> until, string what)
+    {
+        Xdotool($"mousemove {(onDelete ? 1185 : 300)} {525 + 60 * item} mousedown 1");
+        try
+        {
+            Until(until, what);
+        }
+        finally
+        {
+            Xdotool("mouseup 1");
+        }
+    }
+
+    private static void Xdotool(string arguments) => Process.Start("xdotool", arguments).WaitForExit();
+}
