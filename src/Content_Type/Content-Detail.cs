@@ -279,19 +279,21 @@ namespace Content_Type {
                 //最重要的东西先写据
                 if (Android.OS.Environment.ExternalStorageState != Android.OS.Environment.MediaMounted)
                 {
-                    //没有SD卡，只能直接返回
+                    //没有SD卡
                     log.Append("没有SD卡，直接返回：" + Android.OS.Environment.ExternalStorageState);
-                    // This return leaves the method before the file write and before the previous
-                    // handler is called.
-                    return;
+                    // The device details are skipped; the file write below fails quietly and the
+                    // previous handler is still called.
                 }
-                //记录 版本
-                PackageInfo pi = appContext.PackageManager.GetPackageInfo(appContext.PackageName, Android.Content.PM.PackageInfoFlags.Activities);
-                log.AppendLine("当前版本号App Version:" + pi.VersionName + "_" + pi.VersionCode.ToString());
-                log.AppendLine("当前系统OS version:" + Android.OS.Build.VERSION.Release + "_" + Android.OS.Build.VERSION.SdkInt.ToString());
-                log.AppendLine("制造商Vendor:" + Android.OS.Build.Manufacturer);
-                log.AppendLine("手机型号Model:" + Android.OS.Build.Model);
-                log.AppendLine("CPU架构CPU ABI:" + Android.OS.Build.CpuAbi);
+                else
+                {
+                    //记录 版本
+                    PackageInfo pi = appContext.PackageManager.GetPackageInfo(appContext.PackageName, Android.Content.PM.PackageInfoFlags.Activities);
+                    log.AppendLine("当前版本号App Version:" + pi.VersionName + "_" + pi.VersionCode.ToString());
+                    log.AppendLine("当前系统OS version:" + Android.OS.Build.VERSION.Release + "_" + Android.OS.Build.VERSION.SdkInt.ToString());
+                    log.AppendLine("制造商Vendor:" + Android.OS.Build.Manufacturer);
+                    log.AppendLine("手机型号Model:" + Android.OS.Build.Model);
+                    log.AppendLine("CPU架构CPU ABI:" + Android.OS.Build.CpuAbi);
+                }
             } catch (Exception e)
             {
                 log.AppendLine("catch：" + e);

@@ -34,24 +34,26 @@ namespace EnumChildAnchorIndices
                 {
                     _log.Append("没有SD卡，直接返回：" + Android.OS
                     .Environment.ExternalStorageState);
-                    // When storage is not mounted the file write and device info are skipped, but
-                    // the default handler is still called.
-                    return;
+                    // When storage is not mounted the device info is skipped; the write below
+                    // fails quietly and the default handler is still called.
                 }
-                //获取包管理者
-                var packageManager = _context.PackageManager;
-                //获取包的信息
-                var packageInfo = packageManager.GetPackageInfo(_context.PackageName, PackageInfoFlags.Activities);
-                //版本名称
-                _log.AppendLine("当前版本号App Version:" + packageInfo.VersionName + "_" + packageInfo.VersionCode.ToString());
-                //安卓版本
-                _log.AppendLine("当前系统OS version:" + Build.VERSION.Release + "_" + Build.VERSION.SdkInt.ToString());
-                //手机制造商
-                _log.AppendLine("制造商Vendor:" + Build.Manufacturer);
-                //手机型号
-                _log.AppendLine("手机型号Model:" + Build.Model);
-                //CPU架构
-                _log.AppendLine("CPU架构CPU ABI:" + Build.CpuAbi);
+                else
+                {
+                    //获取包管理者
+                    var packageManager = _context.PackageManager;
+                    //获取包的信息
+                    var packageInfo = packageManager.GetPackageInfo(_context.PackageName, PackageInfoFlags.Activities);
+                    //版本名称
+                    _log.AppendLine("当前版本号App Version:" + packageInfo.VersionName + "_" + packageInfo.VersionCode.ToString());
+                    //安卓版本
+                    _log.AppendLine("当前系统OS version:" + Build.VERSION.Release + "_" + Build.VERSION.SdkInt.ToString());
+                    //手机制造商
+                    _log.AppendLine("制造商Vendor:" + Build.Manufacturer);
+                    //手机型号
+                    _log.AppendLine("手机型号Model:" + Build.Model);
+                    //CPU架构
+                    _log.AppendLine("CPU架构CPU ABI:" + Build.CpuAbi);
+                }
             }
             catch (Exception e)
             {
