@@ -20,7 +20,7 @@ public class DeviceTests
     {
         RunWithCore(version, () =>
         {
-            var sensor = new Sensor { Name = "accelerometer" };
+            var sensor = new Sensor();
             version.ActivityOf().RegisterListener(sensor, SensorDelay.Game);
             var sensors = (SensorManager)version.ActivityOf().GetSystemService(Context.SensorService);
             Assert.Equal((sensor, SensorDelay.Game), (sensors.Listeners[0].Sensor, sensors.Listeners[0].Delay));

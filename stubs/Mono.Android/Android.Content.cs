@@ -60,11 +60,11 @@ namespace Android.Content
 
         public string Action { get; }
         public Uri Data { get; set; }
-        public Dictionary<string, object> Extras { get; } = new Dictionary<string, object>();
+        private readonly Dictionary<string, object> extras = new Dictionary<string, object>();
 
         public Intent PutExtra(string name, object value)
         {
-            Extras[name] = value;
+            extras[name] = value;
             return this;
         }
     }
@@ -98,16 +98,12 @@ namespace Android.Content.PM
 
     public enum LaunchMode
     {
-        Multiple = 0,
-        SingleTop = 1,
-        SingleTask = 2,
         SingleInstance = 3,
     }
 
     public enum ScreenOrientation
     {
         Landscape = 0,
-        Portrait = 1,
         Sensor = 4,
     }
 

@@ -9,30 +9,21 @@ namespace Android.Hardware
 {
     public enum SensorDelay
     {
-        Fastest = 0,
         Game = 1,
-        Ui = 2,
-        Normal = 3,
     }
 
     public enum SensorStatus
     {
-        Unreliable = 0,
-        AccuracyLow = 1,
-        AccuracyMedium = 2,
-        AccuracyHigh = 3,
     }
 
     public class Sensor : Java.Lang.Object
     {
-        public string Name { get; set; }
     }
 
     public class SensorEvent : Java.Lang.Object
     {
         public Sensor Sensor { get; set; }
         public IList<float> Values { get; set; }
-        public long Timestamp { get; set; }
     }
 
     public interface ISensorEventListener
@@ -69,9 +60,6 @@ namespace Android.Locations
 {
     public enum Availability
     {
-        OutOfService = 0,
-        TemporarilyUnavailable = 1,
-        Available = 2,
     }
 
     public class Location : Java.Lang.Object
@@ -83,7 +71,6 @@ namespace Android.Locations
 
         public string Provider { get; }
         public double Latitude { get; set; }
-        public double Longitude { get; set; }
     }
 
     public interface ILocationListener

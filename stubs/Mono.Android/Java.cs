@@ -26,8 +26,6 @@ namespace Java.Lang
             void UncaughtException(Thread thread, Throwable ex);
         }
 
-        public string Name { get; } = System.Threading.Thread.CurrentThread.Name;
-
         // The runtime hands each exception that nothing caught to the default handler, as a Throwable.
         static Thread()
         {
