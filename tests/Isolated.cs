@@ -48,10 +48,7 @@ public static class Isolated
         {
             return false;
         }
-        if (Directory.Exists(Kept))
-        {
-            Directory.Move(Kept, Sdcard + ".restored-" + DateTime.Now.Ticks);
-        }
+        Restore();
         if (Directory.Exists(Sdcard))
         {
             Directory.Move(Sdcard, Kept);
@@ -78,12 +75,22 @@ public static class Isolated
             {
                 Directory.Delete(Sdcard, true);
             }
-            if (Directory.Exists(Kept))
-            {
-                Directory.Move(Kept, Sdcard);
-            }
+            Restore();
         }
         return true;
+    }
+
+    // Puts back the /sdcard that a test run moved aside, also after a run that died.
+    private static void Restore()
+    {
+        if (Directory.Exists(Kept))
+        {
+            if (Directory.Exists(Sdcard))
+            {
+                Directory.Delete(Sdcard, true);
+            }
+            Directory.Move(Kept, Sdcard);
+        }
     }
 
     /// <summary>Creates folders (ending in /) and files under /sdcard.</summary>
