@@ -66,7 +66,11 @@ public static class Isolated
             child.StandardInput.Close();
             var error = child.StandardError.ReadToEndAsync();
             var output = child.StandardOutput.ReadToEndAsync();
-            Assert.True(child.WaitForExit(90000), "timed out");
+            if (!child.WaitForExit(90000))
+            {
+                child.Kill(true);
+                Assert.Fail("timed out: " + name);
+            }
             Assert.True(child.ExitCode == 0, output.Result + error.Result);
         }
         finally
