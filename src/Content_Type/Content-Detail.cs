@@ -695,16 +695,10 @@ namespace Content_Type {
             try
             {
                 stream = Activity1.InstanceField.ContentResolver.OpenInputStream(uri);
-                // The buffer is sized from stream.Length. The loop stops when the buffer is full
-                // or the stream reports end of data.
-                byte[] bytes = new byte[stream.Length];
-                int offset = 0;
-                int read;
-                while (offset < bytes.Length && (read = stream.Read(bytes, offset, bytes.Length - offset)) > 0)
-                {
-                    offset += read;
-                }
-                return bytes;
+                // A content resolver's stream can't tell its Length, so it is read to its end.
+                MemoryStream bytes = new MemoryStream();
+                stream.CopyTo(bytes);
+                return bytes.ToArray();
             }
             finally
             {

@@ -39,20 +39,10 @@ namespace EnumChildAnchorIndices
             try
             {
                 inputStream = Activity1.InstanceField.ContentResolver.OpenInputStream(uri);
-                // Sized from the stream's Length; if fewer bytes arrive the tail stays zero rather
-                // than the array shrinking.
-                byte[] output = new byte[inputStream.Length];
-                int offset = 0;
-                while (offset < output.Length)
-                {
-                    int read = inputStream.Read(output, offset, output.Length - offset);
-                    if (read <= 0)
-                    {
-                        break;
-                    }
-                    offset += read;
-                }
-                return output;
+                // A content resolver's stream can't tell its Length, so it is read to its end.
+                var output = new System.IO.MemoryStream();
+                inputStream.CopyTo(output);
+                return output.ToArray();
             }
             finally
             {

@@ -76,7 +76,7 @@ namespace Android.Content
     {
         public List<Uri> PersistedUriPermissions { get; } = new List<Uri>();
 
-        public Stream OpenInputStream(Uri uri) => File.OpenRead(DocumentFile.PathOf(uri));
+        public Stream OpenInputStream(Uri uri) => new Android.Runtime.InputStreamInvoker(File.OpenRead(DocumentFile.PathOf(uri)));
 
         public void TakePersistableUriPermission(Uri uri, ActivityFlags modeFlags)
         {

@@ -44,6 +44,42 @@ namespace Android.Runtime
     {
     }
 
+    /// <summary>
+    /// A Java InputStream as .NET sees it, as ContentResolver.OpenInputStream returns it: it reads
+    /// forward only, so it can't seek or tell its Length.
+    /// </summary>
+    public class InputStreamInvoker : System.IO.Stream
+    {
+        private readonly System.IO.Stream input;
+
+        public InputStreamInvoker(System.IO.Stream input)
+        {
+            this.input = input;
+        }
+
+        public override bool CanRead => true;
+        public override bool CanSeek => false;
+        public override bool CanWrite => false;
+        public override long Length => throw new NotSupportedException();
+        public override long Position { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
+        public override int Read(byte[] buffer, int offset, int count) => input.Read(buffer, offset, count);
+        public override long Seek(long offset, System.IO.SeekOrigin origin) => throw new NotSupportedException();
+        public override void SetLength(long value) => throw new NotSupportedException();
+        public override void Write(byte[] buffer, int offset, int count) => throw new NotSupportedException();
+        public override void Flush()
+        {
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                input.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+    }
+
     public static class ResourceIdManager
     {
         // The resource ids are fixed in Resource.Designer.cs; no library resources are merged here.
