@@ -35,7 +35,8 @@ public class GamesListTests
     public void Content_Type_lists_the_games_and_opens_a_folder() { if (Spawn(this)) return; ListsAndOpens(Versions.ContentType); }
 
     // Comments, the header and entries that don't exist are left out, names are shown in printable
-    // ASCII; holding an item indexes its folder, and the core is loaded from the indexed bytes.
+    // ASCII; holding an item indexes its folder (a file indexes nothing), and the core is loaded
+    // from the indexed bytes.
     private static void ListsAndOpens(Versions version)
     {
         MakeCore("Games/游戏1/data");
@@ -45,6 +46,8 @@ public class GamesListTests
         {
             Until(() => Field<object>(game, version.List) != null, "the games list");
             Assert.Equal(new[] { "Select !GameDreamFactory folder", "1 **1", "2 file.bin", "3 Tree" }, Items(game, version));
+            Versions.Hold(2, false, () => version.IndexDone(), "the walk of a file");
+            Assert.Equal(0, version.Indexed());
             Versions.Hold(1, false, () => version.Indexed() != 0, "indexing");
             Until(() => CoreLoadedFromBytes(version), "the core from the game's folder");
         });
@@ -113,27 +116,32 @@ public class GamesListTests
     [Fact]
     public void Content_Type_serves_the_core_its_files() { if (Spawn(this)) return; ServesFiles(Versions.ContentType); }
 
-    // The core indexes a folder through GetAllFiles, lists it with a null path and reads a file,
-    // once, through ReadAllBytes; a path that isn't indexed reads as null.
+    // The core indexes a folder through GetAllFiles, lists it with a null path, also while the
+    // index is being filled, and reads a file, once, through ReadAllBytes; a path that isn't
+    // indexed reads as null. The core hears that loading starts and that it ends.
     private static void ServesFiles(Versions version)
     {
         MakeCore("!GameDreamFactory/IXBETRA.Libs");
         Make("!GameDreamFactory/IXBETRA.Libs/FormXTextures/", "Games/Files/Sub/Readme.TXT");
+        Make(Enumerable.Range(0, 2000).Select(i => "Games/Files/Many/" + i).ToArray());
         Launch(version.Activity, game =>
         {
             Until(() => version.Core() != null, "the core");
             var files = new Dictionary<string, byte[]>();
             version.ActivityOf().GetAllFiles("/sdcard/Games/Files", files);
-            Until(() => version.IndexDone(), "the index");
+            while (!version.IndexDone())
+            {
+                version.ActivityOf().GetAllFiles(null, files);
+            }
             version.ActivityOf().GetAllFiles(null, files);
             var path = "/sdcard/games/files/sub/readme.txt";
-            Assert.Equal(new[] { path }, files.Keys);
+            Assert.Equal(2001, files.Count);
             Assert.Null(files[path]);
             var bytes = version.ActivityOf().ReadAllBytes(path);
             Assert.Equal("Games/Files/Sub/Readme.TXT", Encoding.UTF8.GetString(bytes));
             Assert.Same(bytes, version.ActivityOf().ReadAllBytes(path));
             Assert.Null(version.ActivityOf().ReadAllBytes("/sdcard/games/files/sub/none.txt"));
-            Assert.Contains("Notify 6", version.CoreCalls);
+            Assert.Equal(new[] { "Notify 6", "Notify 7" }, version.CoreCalls.Where(call => call.StartsWith("Notify")));
         });
     }
 }

@@ -47,6 +47,7 @@ namespace Content_Type {
     using GameDreamFactoryAndroidBase;
     using Microsoft.Xna.Framework;
     using System;
+    using System.Collections.Concurrent;
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.IO;
@@ -372,9 +373,9 @@ namespace Content_Type {
             }
         }
         
-        public static Dictionary<string, GetContentReaderFromXnb> ReadAssetEffect = new Dictionary<string, GetContentReaderFromXnb>();
+        public static ConcurrentDictionary<string, GetContentReaderFromXnb> ReadAssetEffect = new ConcurrentDictionary<string, GetContentReaderFromXnb>();
         
-        public static Dictionary<string, GetContentReaderFromXnb> LzxDecoderStream = new Dictionary<string, GetContentReaderFromXnb>();
+        public static ConcurrentDictionary<string, GetContentReaderFromXnb> LzxDecoderStream = new ConcurrentDictionary<string, GetContentReaderFromXnb>();
         
         private static void AddLine(string line)
         {
@@ -551,7 +552,15 @@ namespace Content_Type {
                     LzxDecoderStream.Clear();
                     GetContentReaderFromXnb contentReaderFromXnb = new GetContentReaderFromXnb() { FullPath = path, };
                     NotifyLoadingStarted();
-                    AddDirectoryFiles(contentReaderFromXnb);
+                    try
+                    {
+                        AddDirectoryFiles(contentReaderFromXnb);
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine(e);
+                    }
+                    NotifyLoadingFinished();
                 }
                 ImeKeyUp = true;
             });

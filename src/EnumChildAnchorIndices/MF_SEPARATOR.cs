@@ -3,6 +3,7 @@ using Android.Content;
 using Android.Provider;
 using AndroidX.DocumentFile.Provider;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -36,8 +37,8 @@ namespace EnumChildAnchorIndices
         /// Both maps are keyed by lower-cased path. SetGlobalLocale accumulates across scans, while
         /// MF_STRING is cleared for each new scan.
         /// </summary>
-        public static Dictionary<string, SetControl> SetGlobalLocale = new Dictionary<string, SetControl>();
-        public static Dictionary<string, SetControl> MF_STRING = new Dictionary<string, SetControl>();
+        public static ConcurrentDictionary<string, SetControl> SetGlobalLocale = new ConcurrentDictionary<string, SetControl>();
+        public static ConcurrentDictionary<string, SetControl> MF_STRING = new ConcurrentDictionary<string, SetControl>();
 
         /// <summary>
         /// False while a scan runs on the thread pool and true once it finishes.
@@ -263,12 +264,19 @@ namespace EnumChildAnchorIndices
                     }
                     else
                     {
-                        // Plain directory scans do not call NotifyLoaded, unlike tree scans.
                         MF_STRING.Clear();
                         var window = new SetControl();
                         window.FullPath = path;
                         NotifyLoading();
-                        AddDirectoryFiles(window);
+                        try
+                        {
+                            AddDirectoryFiles(window);
+                        }
+                        catch (Exception ea)
+                        {
+                            Console.WriteLine(ea);
+                        }
+                        NotifyLoaded();
                     }
                 }
                 UpdateSampleText = true;
