@@ -98,7 +98,8 @@ public class LibsTests
     }
 
     // A libs folder counts only with FormXTextures/; a folder without the core leaves an error in
-    // log.txt; a permission result searches again only for request code 1 with one grant.
+    // log.txt; a permission result searches again only for request code 1 with one grant, and a
+    // search once the core is loaded keeps that core.
     private static void SearchesOnlyForOneGrant(Versions version)
     {
         MakeCore(Libs);
@@ -119,7 +120,11 @@ public class LibsTests
             search.OnRequestPermissionsResult(2, new[] { WriteExternalStorage }, new[] { Permission.Granted });
             Assert.Null(version.Core());
             search.OnRequestPermissionsResult(1, new[] { WriteExternalStorage }, new[] { Permission.Granted });
-            Assert.NotNull(version.Core());
+            var core = version.Core();
+            Assert.NotNull(core);
+            search.OnRequestPermissionsResult(1, new[] { WriteExternalStorage }, new[] { Permission.Granted });
+            Assert.Same(core, version.Core());
+            Assert.Contains("GameDreamFactoryAndroidCore.dll", File.ReadAllText("/sdcard/!GameDreamFactory/log.txt"));
         });
     }
 }

@@ -244,7 +244,7 @@ namespace Content_Type
                     }
                 }
 
-                System.Type classType = null;
+                System.Type classType = ContentCompressedLz4.InstanceField.ContentManagerHelper?.GetType();
                 if (!isLoad)
                 {
                     AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;

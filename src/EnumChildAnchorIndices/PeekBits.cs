@@ -234,7 +234,7 @@ namespace EnumChildAnchorIndices
                     }
                 }
 
-                Type targetType = null;
+                Type targetType = GetLocales.InstanceField.FormBase_MouseDown?.GetType();
 				if (!existsAssemblyFlag) 
 				{
 					AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
