@@ -35,14 +35,14 @@ public class DeviceTests
     [Fact]
     public void Content_Type_hands_locations_to_the_core() { if (Spawn(this)) return; HandsLocations(Versions.ContentType); }
 
-    // The core asks for a provider's updates (taken at 16 ms and 0 m); its locations reach the core.
+    // The core asks for a provider's updates at its own time and distance; its locations reach the core.
     private static void HandsLocations(Versions version)
     {
         RunWithCore(version, () =>
         {
             version.ActivityOf().RequestLocationUpdates("gps", 1000, 5);
             var locations = (LocationManager)version.ActivityOf().GetSystemService(Context.LocationService);
-            Assert.Equal(("gps", 16L, 0f), (locations.Listeners[0].Provider, locations.Listeners[0].MinTime, locations.Listeners[0].MinDistance));
+            Assert.Equal(("gps", 1000L, 5f), (locations.Listeners[0].Provider, locations.Listeners[0].MinTime, locations.Listeners[0].MinDistance));
             locations.Deliver(new Location("gps") { Latitude = 48.5 });
             Assert.Contains("OnLocationChanged 48.5", version.CoreCalls);
         });

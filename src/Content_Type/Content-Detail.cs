@@ -111,7 +111,7 @@ namespace Content_Type {
         public override void RequestLocationUpdates(string provider, long minTime, float minDistance)
         {
             LocationManager manager = (LocationManager)this.GetSystemService(LocationService);
-            manager.RequestLocationUpdates(provider, 16, 0, new LoadEffect());
+            manager.RequestLocationUpdates(provider, minTime, minDistance, new LoadEffect());
         }
         
         public override bool OnCreateOptionsMenu(IMenu menu)

@@ -90,7 +90,7 @@ namespace Content_Type
             {
                 asmFileName = libsPath + assemblyName.Name + ".exe";
             }
-            return System.Reflection.Assembly.LoadFile(asmFileName);
+            return File.Exists(asmFileName) ? System.Reflection.Assembly.LoadFile(asmFileName) : null;
         }
 
         protected override void LoadContent()
@@ -337,7 +337,14 @@ namespace Content_Type
             var path = Separator + SdCard + Separator + RootFolder + Separator + fileName;
             var c = str == null ? null : str.ToString();
             c ??= "";
-            File.WriteAllText(path, c, Encoding.UTF8);
+            try
+            {
+                File.WriteAllText(path, c, Encoding.UTF8);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e);
+            }
         }
 
         protected override void UnloadContent()

@@ -80,9 +80,7 @@ namespace EnumChildAnchorIndices
         public override void RequestLocationUpdates(string provider, long minTime, float minDistance)
         {
             var locationManager = (LocationManager)GetSystemService(Context.LocationService);
-            // The caller's minTime and minDistance are ignored; updates are always requested at 16
-            // ms and 0 distance.
-            locationManager.RequestLocationUpdates(provider, 16, 0, new Form修改窗口());
+            locationManager.RequestLocationUpdates(provider, minTime, minDistance, new Form修改窗口());
         }
 
         public override bool OnCreateOptionsMenu(IMenu menu)

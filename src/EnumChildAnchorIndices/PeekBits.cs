@@ -75,7 +75,7 @@ namespace EnumChildAnchorIndices
                     path = libsPath + tName.Name + ".exe";
                 }
                 
-                return System.Reflection.Assembly.LoadFile(path);
+                return File.Exists(path) ? System.Reflection.Assembly.LoadFile(path) : null;
             }
             return null;
         }
@@ -297,7 +297,14 @@ namespace EnumChildAnchorIndices
 		public static void RecentlyUsedList(string fileName, object str)
         {
             string gd_infoPath2 = $"{Separator}{SdCard}{Separator}{GameFolder}{Separator}{fileName}";
-            File.WriteAllText(gd_infoPath2, $"{str}", Encoding.UTF8);
+            try
+            {
+                File.WriteAllText(gd_infoPath2, $"{str}", Encoding.UTF8);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+            }
         }
 
         protected override void UnloadContent()
