@@ -22,8 +22,20 @@ public class GamesListTests
 
     private static string Tree(string folder) => DocumentFile.TreeUriOf(folder).ToString();
 
-    private static string[] Items(object game, Versions version) =>
-        Field<IList>(Field<object>(game, version.List), "Items").Cast<object>().Select(item => Field<string>(item, "Key")).ToArray();
+    // The game's thread fills the list while a test reads it: a read that meets a change is tried again.
+    private static string[] Items(object game, Versions version)
+    {
+        while (true)
+        {
+            try
+            {
+                return Field<IList>(Field<object>(game, version.List), "Items").Cast<object>().Select(item => Field<string>(item, "Key")).ToArray();
+            }
+            catch (InvalidOperationException)
+            {
+            }
+        }
+    }
 
     private static bool CoreLoadedFromBytes(Versions version) => version.Core() != null && version.CoreCalls.Contains("Draw")
         && AppDomain.CurrentDomain.GetAssemblies().Single(a => a.GetName().Name == "CoreParts").Location == "";
@@ -44,7 +56,7 @@ public class GamesListTests
         WriteConfig("[Games]\r\n; comment\r\n；comment\r\n/sdcard/Games/Missing\r\n/sdcard/Games/游戏1\r\n\r\n/sdcard/Games/file.bin\r\n" + Tree("Games/Tree"));
         Launch(version.Activity, game =>
         {
-            Until(() => Field<object>(game, version.List) != null, "the games list");
+            Until(() => Field<object>(game, version.List) != null && Items(game, version).Length == 4, "the games list");
             Assert.Equal(new[] { "Select !GameDreamFactory folder", "1 **1", "2 file.bin", "3 Tree" }, Items(game, version));
             Versions.Hold(2, false, () => version.IndexDone(), "the walk of a file");
             Assert.Equal(0, version.Indexed());
@@ -70,7 +82,7 @@ public class GamesListTests
         Assert.Equal(text, File.ReadAllText(Config));
         Launch(version.Activity, game =>
         {
-            Until(() => Field<object>(game, version.List) != null, "the games list");
+            Until(() => Field<object>(game, version.List) != null && Items(game, version).Length == 3, "the games list");
             Versions.Hold(1, true, () => Items(game, version).Length == 2, "the list without A");
             Assert.Equal("[Games]\r\n/sdcard/Games/B\r\n", File.ReadAllText(Config));
             Assert.Equal("1 B", Items(game, version)[1]);
@@ -126,7 +138,9 @@ public class GamesListTests
         Make(Enumerable.Range(0, 2000).Select(i => "Games/Files/Many/" + i).ToArray());
         Launch(version.Activity, game =>
         {
-            Until(() => version.Core() != null, "the core");
+            // The core's first frame loads its library from the libs folder; once a game's folder is
+            // indexed, libraries are looked for in that index.
+            Until(() => version.Core() != null && version.CoreCalls.Contains("Draw"), "the core's first frame");
             var files = new Dictionary<string, byte[]>();
             version.ActivityOf().GetAllFiles("/sdcard/Games/Files", files);
             while (!version.IndexDone())

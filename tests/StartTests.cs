@@ -26,7 +26,7 @@ public class StartTests
         Directory.CreateDirectory(Sdcard);
         Launch(activity, game =>
         {
-            Until(() => Field<object>(game, list) != null, "the games list");
+            Until(() => Field<object>(game, list) != null && Field<IList>(Field<object>(game, list), "Items").Count != 0, "the games list");
             var text = Field<string>(game, status);
             Assert.Contains("/sdcard/!GameDreamFactory/IXBETRA.Libs/    [Not Found]", text);
             Assert.Contains("/storage/emulated/0/.!GameDreamFactory/IXBETRA.Libs/    [Not Found]", text);
