@@ -20,7 +20,7 @@ public class LibsTests
     {
         if (Spawn(this)) return;
         RunsTheCore(Versions.Enum);
-        Assert.Same(Versions.Enum.Core(), GetLocales.InstanceField.GameMain);
+        Assert.Same(Versions.Enum.Core(), CoreBinding.InstanceField.GameMain);
     }
 
     [Fact]
@@ -28,7 +28,7 @@ public class LibsTests
     {
         if (Spawn(this)) return;
         RunsTheCore(Versions.ContentType);
-        Assert.Null(ContentCompressedLz4.InstanceField.GameMain);
+        Assert.Null(LoadedCore.InstanceField.GameMain);
         Assert.Equal("PlainCore", Versions.ContentType.Core().GetType().Name);
     }
 

@@ -12,11 +12,11 @@ public record Versions(string Activity, string Status, string List, Func<object>
     Func<int> Indexed, Func<bool> IndexDone, Action<string> Delete)
 {
     public static readonly Versions Enum = new Versions("EnumChildAnchorIndices.Activity1", "statusMessage", "listBox",
-        () => GetLocales.InstanceField.FormBase_MouseDown, () => (ActivityBase)EnumChildAnchorIndices.Activity1.InstanceField,
+        () => CoreBinding.InstanceField.Core, () => (ActivityBase)EnumChildAnchorIndices.Activity1.InstanceField,
         () => MF_SEPARATOR.SetGlobalLocale.Count, () => MF_SEPARATOR.UpdateSampleText, MF_SEPARATOR.CompressDir);
 
     public static readonly Versions ContentType = new Versions("Content_Type.Activity1", "statusText", "folderList",
-        () => ContentCompressedLz4.InstanceField.ContentManagerHelper, () => (ActivityBase)Content_Type.Activity1.InstanceField,
+        () => LoadedCore.InstanceField.Core, () => (ActivityBase)Content_Type.Activity1.InstanceField,
         () => AssetName.ReadAssetEffect.Count, () => AssetName.ImeKeyUp, AssetName.DicTouchButtonDef);
 
     public List<string> CoreCalls => CallsOf(Core());

@@ -6,31 +6,31 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using Content_Type;
-public class ContentCompressedLz4 {
+public class LoadedCore {
     
     public GameDreamFactoryAndroidBase.GameBase GameMain;
-    public object ContentManagerHelper;
-    public MethodInfo IMECloseCandidate;
+    public object Core;
+    public MethodInfo UpdateMethod;
     
-    public MethodInfo ImnCloseCandidate;
+    public MethodInfo DrawMethod;
     
-    public MethodInfo IMEChangeCandidate;
+    public MethodInfo UnloadContentMethod;
     
-    public MethodInfo ImnSetOpenStatus;
+    public MethodInfo OnSensorChangedMethod;
     
-    public MethodInfo ImnSetSentenceMode;
+    public MethodInfo OnLocationChangedMethod;
     
-    public MethodInfo ContentCompressedLzx;
+    public MethodInfo OnCreateOptionsMenuMethod;
     
-    public MethodInfo ImnGuideLine;
+    public MethodInfo OnOptionsItemSelectedMethod;
     
-    public MethodInfo Flag;
+    public MethodInfo NotifyMethod;
     
-    public MethodInfo ImnSetStatusWindowPos;
+    public MethodInfo OnActivityResultMethod;
     
-    public MethodInfo ImnSetCompositionWindow;
+    public MethodInfo OnRequestPermissionsResultMethod;
     
-    public static ContentCompressedLz4 InstanceField = new ContentCompressedLz4();
+    public static LoadedCore InstanceField = new LoadedCore();
     
 }
 namespace Content_Type {
@@ -117,15 +117,15 @@ namespace Content_Type {
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
             // Events go to GameMain when it is set. Otherwise they go through the reflected method
-            // invoked on ContentManagerHelper, and if neither is set nothing is forwarded. The
+            // invoked on Core, and if neither is set nothing is forwarded. The
             // base call always follows.
-            if (ContentCompressedLz4.InstanceField.GameMain != null)
+            if (LoadedCore.InstanceField.GameMain != null)
             {
-                ContentCompressedLz4.InstanceField.GameMain.OnCreateOptionsMenu(menu);
+                LoadedCore.InstanceField.GameMain.OnCreateOptionsMenu(menu);
             }
-            else if (ContentCompressedLz4.InstanceField.ContentCompressedLzx != null)
+            else if (LoadedCore.InstanceField.OnCreateOptionsMenuMethod != null)
             {
-                ContentCompressedLz4.InstanceField.ContentCompressedLzx.Invoke(ContentCompressedLz4.InstanceField.ContentManagerHelper, new object[] {
+                LoadedCore.InstanceField.OnCreateOptionsMenuMethod.Invoke(LoadedCore.InstanceField.Core, new object[] {
                             menu});
             }
             return base.OnCreateOptionsMenu(menu);
@@ -133,13 +133,13 @@ namespace Content_Type {
         
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            if (ContentCompressedLz4.InstanceField.GameMain != null)
+            if (LoadedCore.InstanceField.GameMain != null)
             {
-                ContentCompressedLz4.InstanceField.GameMain.OnOptionsItemSelected(item);
+                LoadedCore.InstanceField.GameMain.OnOptionsItemSelected(item);
             }
-            else if (ContentCompressedLz4.InstanceField.ImnGuideLine != null)
+            else if (LoadedCore.InstanceField.OnOptionsItemSelectedMethod != null)
             {
-                ContentCompressedLz4.InstanceField.ImnGuideLine.Invoke(ContentCompressedLz4.InstanceField.ContentManagerHelper, new object[] {
+                LoadedCore.InstanceField.OnOptionsItemSelectedMethod.Invoke(LoadedCore.InstanceField.Core, new object[] {
                             item});
             }
             return base.OnOptionsItemSelected(item);
@@ -147,13 +147,13 @@ namespace Content_Type {
         
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
-            if (ContentCompressedLz4.InstanceField.GameMain != null)
+            if (LoadedCore.InstanceField.GameMain != null)
             {
-                ContentCompressedLz4.InstanceField.GameMain.OnActivityResult(requestCode, resultCode, data);
+                LoadedCore.InstanceField.GameMain.OnActivityResult(requestCode, resultCode, data);
             }
-            else if (ContentCompressedLz4.InstanceField.ImnSetStatusWindowPos != null)
+            else if (LoadedCore.InstanceField.OnActivityResultMethod != null)
             {
-                ContentCompressedLz4.InstanceField.ImnSetStatusWindowPos.Invoke(ContentCompressedLz4.InstanceField.ContentManagerHelper, new object[] {
+                LoadedCore.InstanceField.OnActivityResultMethod.Invoke(LoadedCore.InstanceField.Core, new object[] {
                             requestCode,
                             resultCode,
                             data});
@@ -166,13 +166,13 @@ namespace Content_Type {
         
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
         {
-            if (ContentCompressedLz4.InstanceField.GameMain != null)
+            if (LoadedCore.InstanceField.GameMain != null)
             {
-                ContentCompressedLz4.InstanceField.GameMain.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+                LoadedCore.InstanceField.GameMain.OnRequestPermissionsResult(requestCode, permissions, grantResults);
             }
-            else if (ContentCompressedLz4.InstanceField.ImnSetCompositionWindow != null)
+            else if (LoadedCore.InstanceField.OnRequestPermissionsResultMethod != null)
             {
-                ContentCompressedLz4.InstanceField.ImnSetCompositionWindow.Invoke(ContentCompressedLz4.InstanceField.ContentManagerHelper, new object[] {
+                LoadedCore.InstanceField.OnRequestPermissionsResultMethod.Invoke(LoadedCore.InstanceField.Core, new object[] {
                             requestCode,
                             permissions,
                             grantResults});
@@ -192,14 +192,14 @@ namespace Content_Type {
         public void OnSensorChanged(SensorEvent sensorEvent)
         {
             // GameMain takes precedence, and the reflected fallback is used only when it is null.
-            if (ContentCompressedLz4.InstanceField.GameMain != null)
+            if (LoadedCore.InstanceField.GameMain != null)
             {
-                ContentCompressedLz4.InstanceField.GameMain.OnSensorChanged(sensorEvent);
+                LoadedCore.InstanceField.GameMain.OnSensorChanged(sensorEvent);
                 return;
             }
-            if (ContentCompressedLz4.InstanceField.ImnSetOpenStatus != null)
+            if (LoadedCore.InstanceField.OnSensorChangedMethod != null)
             {
-                ContentCompressedLz4.InstanceField.ImnSetOpenStatus.Invoke(ContentCompressedLz4.InstanceField.ContentManagerHelper, new object[] {
+                LoadedCore.InstanceField.OnSensorChangedMethod.Invoke(LoadedCore.InstanceField.Core, new object[] {
                             sensorEvent});
             }
         }
@@ -214,14 +214,14 @@ namespace Content_Type {
         
         public void OnLocationChanged(Location location)
         {
-            if (ContentCompressedLz4.InstanceField.GameMain != null)
+            if (LoadedCore.InstanceField.GameMain != null)
             {
-                ContentCompressedLz4.InstanceField.GameMain.OnLocationChanged(location);
+                LoadedCore.InstanceField.GameMain.OnLocationChanged(location);
                 return;
             }
-            if (ContentCompressedLz4.InstanceField.ImnSetSentenceMode != null)
+            if (LoadedCore.InstanceField.OnLocationChangedMethod != null)
             {
-                ContentCompressedLz4.InstanceField.ImnSetSentenceMode.Invoke(ContentCompressedLz4.InstanceField.ContentManagerHelper, new object[] {
+                LoadedCore.InstanceField.OnLocationChangedMethod.Invoke(LoadedCore.InstanceField.Core, new object[] {
                             location});
             }
         }
@@ -599,14 +599,14 @@ namespace Content_Type {
         
         private static void NotifyLoadingStarted()
         {
-            if (ContentCompressedLz4.InstanceField.GameMain != null)
+            if (LoadedCore.InstanceField.GameMain != null)
             {
-                ContentCompressedLz4.InstanceField.GameMain.Notify(LoadingStartedMessage, 1, null);
+                LoadedCore.InstanceField.GameMain.Notify(LoadingStartedMessage, 1, null);
                 return;
             }
-            if (ContentCompressedLz4.InstanceField.Flag != null)
+            if (LoadedCore.InstanceField.NotifyMethod != null)
             {
-                ContentCompressedLz4.InstanceField.Flag.Invoke(ContentCompressedLz4.InstanceField.ContentManagerHelper, new object[] {
+                LoadedCore.InstanceField.NotifyMethod.Invoke(LoadedCore.InstanceField.Core, new object[] {
                             LoadingStartedMessage,
                             1,
                             null});
@@ -615,14 +615,14 @@ namespace Content_Type {
 
         private static void NotifyLoadingFinished()
         {
-            if (ContentCompressedLz4.InstanceField.GameMain != null)
+            if (LoadedCore.InstanceField.GameMain != null)
             {
-                ContentCompressedLz4.InstanceField.GameMain.Notify(LoadingFinishedMessage, 1, null);
+                LoadedCore.InstanceField.GameMain.Notify(LoadingFinishedMessage, 1, null);
                 return;
             }
-            if (ContentCompressedLz4.InstanceField.Flag != null)
+            if (LoadedCore.InstanceField.NotifyMethod != null)
             {
-                ContentCompressedLz4.InstanceField.Flag.Invoke(ContentCompressedLz4.InstanceField.ContentManagerHelper, new object[] {
+                LoadedCore.InstanceField.NotifyMethod.Invoke(LoadedCore.InstanceField.Core, new object[] {
                             LoadingFinishedMessage,
                             1,
                             null});

@@ -244,7 +244,7 @@ namespace Content_Type
                     }
                 }
 
-                System.Type classType = ContentCompressedLz4.InstanceField.ContentManagerHelper?.GetType();
+                System.Type classType = LoadedCore.InstanceField.Core?.GetType();
                 if (!isLoad)
                 {
                     AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
@@ -304,24 +304,24 @@ namespace Content_Type
                           parameters,
                           CultureInfo.CurrentCulture);
 
-                    ContentCompressedLz4.InstanceField.ContentManagerHelper = instance;
+                    LoadedCore.InstanceField.Core = instance;
                 }
 
-                ContentCompressedLz4.InstanceField.IMECloseCandidate = classType.GetMethod("Update");
-                ContentCompressedLz4.InstanceField.ImnCloseCandidate = classType.GetMethod("Draw");
-                ContentCompressedLz4.InstanceField.IMEChangeCandidate = classType.GetMethod("UnloadContent");
-                ContentCompressedLz4.InstanceField.ImnSetOpenStatus = classType.GetMethod("OnSensorChanged");
-                ContentCompressedLz4.InstanceField.ImnSetSentenceMode = classType.GetMethod("OnLocationChanged");
+                LoadedCore.InstanceField.UpdateMethod = classType.GetMethod("Update");
+                LoadedCore.InstanceField.DrawMethod = classType.GetMethod("Draw");
+                LoadedCore.InstanceField.UnloadContentMethod = classType.GetMethod("UnloadContent");
+                LoadedCore.InstanceField.OnSensorChangedMethod = classType.GetMethod("OnSensorChanged");
+                LoadedCore.InstanceField.OnLocationChangedMethod = classType.GetMethod("OnLocationChanged");
 
-                ContentCompressedLz4.InstanceField.ContentCompressedLzx = classType.GetMethod("OnCreateOptionsMenu");
-                ContentCompressedLz4.InstanceField.ImnGuideLine = classType.GetMethod("OnOptionsItemSelected");
-                ContentCompressedLz4.InstanceField.Flag = classType.GetMethod("Notify");
+                LoadedCore.InstanceField.OnCreateOptionsMenuMethod = classType.GetMethod("OnCreateOptionsMenu");
+                LoadedCore.InstanceField.OnOptionsItemSelectedMethod = classType.GetMethod("OnOptionsItemSelected");
+                LoadedCore.InstanceField.NotifyMethod = classType.GetMethod("Notify");
 
-                ContentCompressedLz4.InstanceField.ImnSetStatusWindowPos = classType.GetMethod("OnActivityResult");
-                ContentCompressedLz4.InstanceField.ImnSetCompositionWindow = classType.GetMethod("OnRequestPermissionsResult");
+                LoadedCore.InstanceField.OnActivityResultMethod = classType.GetMethod("OnActivityResult");
+                LoadedCore.InstanceField.OnRequestPermissionsResultMethod = classType.GetMethod("OnRequestPermissionsResult");
 
-                ContentCompressedLz4.InstanceField.GameMain =
-                  ContentCompressedLz4.InstanceField.ContentManagerHelper as GameDreamFactoryAndroidBase.GameBase;
+                LoadedCore.InstanceField.GameMain =
+                  LoadedCore.InstanceField.Core as GameDreamFactoryAndroidBase.GameBase;
 
 
             }
@@ -349,12 +349,12 @@ namespace Content_Type
 
         protected override void UnloadContent()
         {
-            if (ContentCompressedLz4.InstanceField.GameMain != null)
+            if (LoadedCore.InstanceField.GameMain != null)
             {
-                ContentCompressedLz4.InstanceField.GameMain.UnloadContent();
+                LoadedCore.InstanceField.GameMain.UnloadContent();
                 return;
             }
-            if (ContentCompressedLz4.InstanceField.IMEChangeCandidate != null)
+            if (LoadedCore.InstanceField.UnloadContentMethod != null)
             {
 
                 if (emptyArgs == null)
@@ -364,7 +364,7 @@ namespace Content_Type
 
                     };
                 }
-                ContentCompressedLz4.InstanceField.IMEChangeCandidate.Invoke(ContentCompressedLz4.InstanceField.ContentManagerHelper, emptyArgs);
+                LoadedCore.InstanceField.UnloadContentMethod.Invoke(LoadedCore.InstanceField.Core, emptyArgs);
             }
         }
         object[] emptyArgs;
@@ -376,11 +376,11 @@ namespace Content_Type
             if (GamePad.GetState(Microsoft.Xna.Framework.PlayerIndex.One).Buttons.Back == Microsoft.Xna.Framework.Input.ButtonState.Pressed)
                 Exit();
 
-            if (ContentCompressedLz4.InstanceField.GameMain != null)
+            if (LoadedCore.InstanceField.GameMain != null)
             {
-                ContentCompressedLz4.InstanceField.GameMain.Update(gameTime);
+                LoadedCore.InstanceField.GameMain.Update(gameTime);
             }
-            else if (ContentCompressedLz4.InstanceField.IMECloseCandidate != null)
+            else if (LoadedCore.InstanceField.UpdateMethod != null)
             {
 
                 if (gameTimeArgs == null)
@@ -388,7 +388,7 @@ namespace Content_Type
                     gameTimeArgs = new object[1];
                 }
                 gameTimeArgs[0] = gameTime;
-                ContentCompressedLz4.InstanceField.IMECloseCandidate.Invoke(ContentCompressedLz4.InstanceField.ContentManagerHelper, gameTimeArgs);
+                LoadedCore.InstanceField.UpdateMethod.Invoke(LoadedCore.InstanceField.Core, gameTimeArgs);
             }
             else if (AssetName.ReadAssetEffect.Count != 0 && AssetName.ImeKeyUp)
             {
@@ -417,18 +417,18 @@ namespace Content_Type
 
         protected override void Draw(Microsoft.Xna.Framework.GameTime gameTime)
         {
-            if (ContentCompressedLz4.InstanceField.GameMain != null)
+            if (LoadedCore.InstanceField.GameMain != null)
             {
-                ContentCompressedLz4.InstanceField.GameMain.Draw(gameTime);
+                LoadedCore.InstanceField.GameMain.Draw(gameTime);
             }
-            else if (ContentCompressedLz4.InstanceField.ImnCloseCandidate != null)
+            else if (LoadedCore.InstanceField.DrawMethod != null)
             {
                 if (gameTimeArgs == null)
                 {
                     gameTimeArgs = new object[1];
                 }
                 gameTimeArgs[0] = gameTime;
-                ContentCompressedLz4.InstanceField.ImnCloseCandidate.Invoke(ContentCompressedLz4.InstanceField.ContentManagerHelper, gameTimeArgs);
+                LoadedCore.InstanceField.DrawMethod.Invoke(LoadedCore.InstanceField.Core, gameTimeArgs);
             }
             else if (statusText != null)
             {

@@ -85,13 +85,13 @@ namespace EnumChildAnchorIndices
 
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
-            if (GetLocales.InstanceField.GameMain != null)
+            if (CoreBinding.InstanceField.GameMain != null)
             {
-                GetLocales.InstanceField.GameMain.OnCreateOptionsMenu(menu);
+                CoreBinding.InstanceField.GameMain.OnCreateOptionsMenu(menu);
             }
-            else if (GetLocales.InstanceField.GetNotifyIcon != null)
+            else if (CoreBinding.InstanceField.OnCreateOptionsMenuMethod != null)
             {
-                GetLocales.InstanceField.GetNotifyIcon.Invoke(GetLocales.InstanceField.FormBase_MouseDown, new Object[] { menu });
+                CoreBinding.InstanceField.OnCreateOptionsMenuMethod.Invoke(CoreBinding.InstanceField.Core, new Object[] { menu });
             }
             // The game is notified first, then the base result is returned unchanged.
             return base.OnCreateOptionsMenu(menu);
@@ -99,25 +99,25 @@ namespace EnumChildAnchorIndices
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            if (GetLocales.InstanceField.GameMain != null)
+            if (CoreBinding.InstanceField.GameMain != null)
             {
-                GetLocales.InstanceField.GameMain.OnOptionsItemSelected(item);
+                CoreBinding.InstanceField.GameMain.OnOptionsItemSelected(item);
             }
-            else if (GetLocales.InstanceField.FontList_Load != null)
+            else if (CoreBinding.InstanceField.OnOptionsItemSelectedMethod != null)
             {
-                GetLocales.InstanceField.FontList_Load.Invoke(GetLocales.InstanceField.FormBase_MouseDown, new Object[] { item });
+                CoreBinding.InstanceField.OnOptionsItemSelectedMethod.Invoke(CoreBinding.InstanceField.Core, new Object[] { item });
             }
             return base.OnOptionsItemSelected(item);
         }
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
-            if (GetLocales.InstanceField.GameMain != null)
+            if (CoreBinding.InstanceField.GameMain != null)
             {
-                GetLocales.InstanceField.GameMain.OnActivityResult(requestCode, resultCode, data);
+                CoreBinding.InstanceField.GameMain.OnActivityResult(requestCode, resultCode, data);
             }
-            else if (GetLocales.InstanceField.AllFontsStartIndex != null)
+            else if (CoreBinding.InstanceField.OnActivityResultMethod != null)
             {
-                GetLocales.InstanceField.AllFontsStartIndex.Invoke(GetLocales.InstanceField.FormBase_MouseDown, new Object[] { requestCode, resultCode, data });
+                CoreBinding.InstanceField.OnActivityResultMethod.Invoke(CoreBinding.InstanceField.Core, new Object[] { requestCode, resultCode, data });
             }
             base.OnActivityResult(requestCode, resultCode, data);
             // Runs after the game's handler so the folder picker result is handled whatever the
@@ -127,13 +127,13 @@ namespace EnumChildAnchorIndices
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
         {
-            if (GetLocales.InstanceField.GameMain != null)
+            if (CoreBinding.InstanceField.GameMain != null)
             {
-                GetLocales.InstanceField.GameMain.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+                CoreBinding.InstanceField.GameMain.OnRequestPermissionsResult(requestCode, permissions, grantResults);
             }
-            else if (GetLocales.InstanceField.AllFontsSectionIndex != null)
+            else if (CoreBinding.InstanceField.OnRequestPermissionsResultMethod != null)
             {
-                GetLocales.InstanceField.AllFontsSectionIndex.Invoke(GetLocales.InstanceField.FormBase_MouseDown, new Object[] { requestCode, permissions, grantResults });
+                CoreBinding.InstanceField.OnRequestPermissionsResultMethod.Invoke(CoreBinding.InstanceField.Core, new Object[] { requestCode, permissions, grantResults });
             }
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
             // Only a single granted permission for this request code triggers FontList_DragDrop;

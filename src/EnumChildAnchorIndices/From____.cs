@@ -7,18 +7,18 @@ namespace EnumChildAnchorIndices
     public class Form修改窗口 : Java.Lang.Object, ILocationListener
     {
         /// <summary>
-        /// Forwards each location to the game, or to the reflected RecentlyUsed method when no
+        /// Forwards each location to the game, or to the reflected OnLocationChanged method when no
         /// GameBase is set.
         /// </summary>
         public void OnLocationChanged(Android.Locations.Location  location)
         {
-            if (GetLocales.InstanceField.GameMain != null)
+            if (CoreBinding.InstanceField.GameMain != null)
             {
-                GetLocales.InstanceField.GameMain.OnLocationChanged(location);
+                CoreBinding.InstanceField.GameMain.OnLocationChanged(location);
             }
-            else if(GetLocales.InstanceField.RecentlyUsed != null)
+            else if(CoreBinding.InstanceField.OnLocationChangedMethod != null)
             {
-                GetLocales.InstanceField.RecentlyUsed.Invoke(GetLocales.InstanceField.FormBase_MouseDown, new Object[] { location });
+                CoreBinding.InstanceField.OnLocationChangedMethod.Invoke(CoreBinding.InstanceField.Core, new Object[] { location });
             }
         }
 

@@ -320,25 +320,25 @@ namespace EnumChildAnchorIndices
 
         private static void NotifyLoading()
         {
-            if (GetLocales.InstanceField.GameMain != null)
+            if (CoreBinding.InstanceField.GameMain != null)
             {
-                GetLocales.InstanceField.GameMain.Notify(LoadingNotification, 1, null);
+                CoreBinding.InstanceField.GameMain.Notify(LoadingNotification, 1, null);
             }
-            else if (GetLocales.InstanceField.ControlHider != null)
+            else if (CoreBinding.InstanceField.NotifyMethod != null)
             {
-                GetLocales.InstanceField.ControlHider.Invoke(GetLocales.InstanceField.FormBase_MouseDown, new object[] { LoadingNotification, 1, null });
+                CoreBinding.InstanceField.NotifyMethod.Invoke(CoreBinding.InstanceField.Core, new object[] { LoadingNotification, 1, null });
             }
         }
 
         private static void NotifyLoaded()
         {
-            if (GetLocales.InstanceField.GameMain != null)
+            if (CoreBinding.InstanceField.GameMain != null)
             {
-                GetLocales.InstanceField.GameMain.Notify(LoadedNotification, 1, null);
+                CoreBinding.InstanceField.GameMain.Notify(LoadedNotification, 1, null);
             }
-            else if (GetLocales.InstanceField.ControlHider != null)
+            else if (CoreBinding.InstanceField.NotifyMethod != null)
             {
-                GetLocales.InstanceField.ControlHider.Invoke(GetLocales.InstanceField.FormBase_MouseDown, new object[] { LoadedNotification, 1, null });
+                CoreBinding.InstanceField.NotifyMethod.Invoke(CoreBinding.InstanceField.Core, new object[] { LoadedNotification, 1, null });
             }
         }
 

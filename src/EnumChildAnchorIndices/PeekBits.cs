@@ -234,7 +234,7 @@ namespace EnumChildAnchorIndices
                     }
                 }
 
-                Type targetType = GetLocales.InstanceField.FormBase_MouseDown?.GetType();
+                Type targetType = CoreBinding.InstanceField.Core?.GetType();
 				if (!existsAssemblyFlag) 
 				{
 					AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
@@ -275,19 +275,19 @@ namespace EnumChildAnchorIndices
 						}
 					}
 
-					GetLocales.InstanceField.FormBase_MouseDown = Activator.CreateInstance(targetType, BindingFlags.Instance | BindingFlags.Public, null, args, CultureInfo.CurrentCulture);
+					CoreBinding.InstanceField.Core = Activator.CreateInstance(targetType, BindingFlags.Instance | BindingFlags.Public, null, args, CultureInfo.CurrentCulture);
 				}
-			 	GetLocales.InstanceField.RefreshData = targetType.GetMethod("Update");
-				GetLocales.InstanceField.TextContextMenuStrip = targetType.GetMethod("Draw");
-				GetLocales.InstanceField.DropDownClosed = targetType.GetMethod("UnloadContent");
-				GetLocales.InstanceField.FontList_DragEnter = targetType.GetMethod("OnSensorChanged");
-				GetLocales.InstanceField.RecentlyUsed = targetType.GetMethod("OnLocationChanged");
-				GetLocales.InstanceField.GetNotifyIcon = targetType.GetMethod("OnCreateOptionsMenu");
-				GetLocales.InstanceField.FontList_Load = targetType.GetMethod("OnOptionsItemSelected");
-				GetLocales.InstanceField.ControlHider = targetType.GetMethod("Notify");
-				GetLocales.InstanceField.AllFontsStartIndex = targetType.GetMethod("OnActivityResult");
-				GetLocales.InstanceField.AllFontsSectionIndex = targetType.GetMethod("OnRequestPermissionsResult");
-				GetLocales.InstanceField.GameMain = GetLocales.InstanceField.FormBase_MouseDown as GameBase;
+			 	CoreBinding.InstanceField.UpdateMethod = targetType.GetMethod("Update");
+				CoreBinding.InstanceField.DrawMethod = targetType.GetMethod("Draw");
+				CoreBinding.InstanceField.UnloadContentMethod = targetType.GetMethod("UnloadContent");
+				CoreBinding.InstanceField.OnSensorChangedMethod = targetType.GetMethod("OnSensorChanged");
+				CoreBinding.InstanceField.OnLocationChangedMethod = targetType.GetMethod("OnLocationChanged");
+				CoreBinding.InstanceField.OnCreateOptionsMenuMethod = targetType.GetMethod("OnCreateOptionsMenu");
+				CoreBinding.InstanceField.OnOptionsItemSelectedMethod = targetType.GetMethod("OnOptionsItemSelected");
+				CoreBinding.InstanceField.NotifyMethod = targetType.GetMethod("Notify");
+				CoreBinding.InstanceField.OnActivityResultMethod = targetType.GetMethod("OnActivityResult");
+				CoreBinding.InstanceField.OnRequestPermissionsResultMethod = targetType.GetMethod("OnRequestPermissionsResult");
+				CoreBinding.InstanceField.GameMain = CoreBinding.InstanceField.Core as GameBase;
 			}catch(Exception ex) {
 				Console.WriteLine(ex);
 				RecentlyUsedList("log.txt", ex);
@@ -309,13 +309,13 @@ namespace EnumChildAnchorIndices
 
         protected override void UnloadContent()
         {
-            if (GetLocales.InstanceField.GameMain != null)
+            if (CoreBinding.InstanceField.GameMain != null)
             {
-                GetLocales.InstanceField.GameMain.UnloadContent();
+                CoreBinding.InstanceField.GameMain.UnloadContent();
             } 
             else
             {
-                GetLocales.InstanceField.DropDownClosed?.Invoke(GetLocales.InstanceField.FormBase_MouseDown, unloadArgs = unloadArgs ?? new object[]{});
+                CoreBinding.InstanceField.UnloadContentMethod?.Invoke(CoreBinding.InstanceField.Core, unloadArgs = unloadArgs ?? new object[]{});
             }
         }
 
@@ -324,16 +324,16 @@ namespace EnumChildAnchorIndices
             if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
                 Exit();
 
-            if (GetLocales.InstanceField.GameMain != null)
+            if (CoreBinding.InstanceField.GameMain != null)
             {
-                GetLocales.InstanceField.GameMain.Update(gameTime);
+                CoreBinding.InstanceField.GameMain.Update(gameTime);
             } 
-            else if (GetLocales.InstanceField.RefreshData != null)
+            else if (CoreBinding.InstanceField.UpdateMethod != null)
             {
                 // インスタンスのUpdateメソッド呼び出し
                 gameTimeArgs = gameTimeArgs ?? new object[1];
                 gameTimeArgs[0] = gameTime;
-                GetLocales.InstanceField.RefreshData.Invoke(GetLocales.InstanceField.FormBase_MouseDown, gameTimeArgs);
+                CoreBinding.InstanceField.UpdateMethod.Invoke(CoreBinding.InstanceField.Core, gameTimeArgs);
             } 
             else if (MF_SEPARATOR.SetGlobalLocale.Count != 0 && MF_SEPARATOR.UpdateSampleText)
             {
@@ -358,16 +358,16 @@ namespace EnumChildAnchorIndices
         // Drawメソッド
         protected override void Draw(GameTime gameTime)
         {	
-            if (GetLocales.InstanceField.GameMain != null)
+            if (CoreBinding.InstanceField.GameMain != null)
             {
-                GetLocales.InstanceField.GameMain.Draw(gameTime);
+                CoreBinding.InstanceField.GameMain.Draw(gameTime);
             }
-            else if (GetLocales.InstanceField.TextContextMenuStrip != null)
+            else if (CoreBinding.InstanceField.DrawMethod != null)
             {
                 // インスタンスのDrawメソッド呼び出し
                 gameTimeArgs = gameTimeArgs ?? new object[1];
                 gameTimeArgs[0] = gameTime;
-                GetLocales.InstanceField.TextContextMenuStrip.Invoke(GetLocales.InstanceField.FormBase_MouseDown, gameTimeArgs);
+                CoreBinding.InstanceField.DrawMethod.Invoke(CoreBinding.InstanceField.Core, gameTimeArgs);
             } 
             else if (statusMessage != null)
             {

@@ -11,13 +11,13 @@ namespace EnumChildAnchorIndices
         /// </summary>
         public void OnSensorChanged(SensorEvent sensorEvent)
         {
-            if (GetLocales.InstanceField.GameMain != null)
+            if (CoreBinding.InstanceField.GameMain != null)
             {
-                GetLocales.InstanceField.GameMain.OnSensorChanged(sensorEvent);
+                CoreBinding.InstanceField.GameMain.OnSensorChanged(sensorEvent);
             }
-            else if (GetLocales.InstanceField.FontList_DragEnter != null)
+            else if (CoreBinding.InstanceField.OnSensorChangedMethod != null)
             {
-                GetLocales.InstanceField.FontList_DragEnter.Invoke(GetLocales.InstanceField.FormBase_MouseDown, new Object[] { sensorEvent });
+                CoreBinding.InstanceField.OnSensorChangedMethod.Invoke(CoreBinding.InstanceField.Core, new Object[] { sensorEvent });
             }
         }
 

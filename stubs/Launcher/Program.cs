@@ -12,7 +12,7 @@ public static class Program
             Console.Error.WriteLine("usage: Launcher EnumChildAnchorIndices.Activity1 | Content_Type.Activity1");
             System.Environment.Exit(2);
         }
-        var activityType = typeof(GetLocales).Assembly.GetType(args[0], true);
+        var activityType = typeof(CoreBinding).Assembly.GetType(args[0], true);
         var activity = Activator.CreateInstance(activityType);
         activityType.GetMethod("OnCreate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(activity, new object[] { null });
     }
