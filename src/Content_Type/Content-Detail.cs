@@ -69,10 +69,10 @@ namespace Content_Type {
             // InstanceField has to be set before the game runs, because AssetName starts
             // activities and resolves content through it.
             InstanceField = this;
-            Base_TextAppearance_AppCompat_Medium s = new Base_TextAppearance_AppCompat_Medium();
-            View view = (View)s.Services.GetService(typeof(View));
+            LauncherGame game = new LauncherGame();
+            View view = (View)game.Services.GetService(typeof(View));
             SetContentView(view);
-            s.Run();
+            game.Run();
             // The crash handler is installed after Run has been called.
             InitializeTypeReaders.pMD_Skin().init(this);
         }
@@ -179,9 +179,9 @@ namespace Content_Type {
             }
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
             // Continues only when exactly one permission was requested and it was granted.
-            if (requestCode == Base_TextAppearance_AppCompat_Medium.ImnSetCompositionFont && grantResults.Length == 1 && grantResults[0] == Permission.Granted)
+            if (requestCode == LauncherGame.StoragePermissionRequestCode && grantResults.Length == 1 && grantResults[0] == Permission.Granted)
             {
-                Base_TextAppearance_AppCompat_Medium.InstanceField.ImnSetCandidatePos();
+                LauncherGame.InstanceField.SearchLibsFolder();
             }
         }
     }
@@ -303,7 +303,7 @@ namespace Content_Type {
             {
                 // Any failure while writing the log is swallowed, so the crash still reaches the
                 // previous handler.
-                Base_TextAppearance_AppCompat_Medium.ImnSetConversionMode("logCrash.txt", log);
+                LauncherGame.WriteLog("logCrash.txt", log);
             } catch (Exception)
             {
             }

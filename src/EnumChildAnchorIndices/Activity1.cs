@@ -31,7 +31,7 @@ namespace EnumChildAnchorIndices
         {
             base.OnCreate(bundle);
             InstanceField = this;
-            var game = new PeekBits();
+            var game = new LauncherGame();
             var view = (View)game.Services.GetService(typeof(View));
             SetContentView(view);
             // The crash handler is installed only after game.Run returns.
@@ -136,13 +136,13 @@ namespace EnumChildAnchorIndices
                 CoreBinding.InstanceField.OnRequestPermissionsResultMethod.Invoke(CoreBinding.InstanceField.Core, new Object[] { requestCode, permissions, grantResults });
             }
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
-            // Only a single granted permission for this request code triggers FontList_DragDrop;
+            // Only a single granted permission for this request code triggers SearchLibsFolder;
             // any denial or multiple results do nothing.
-            if (requestCode == PeekBits.RecentlyUsedSectionIndex)
+            if (requestCode == LauncherGame.StoragePermissionRequestCode)
             {
                 if (grantResults.Length == 1 && grantResults[0] == Permission.Granted)
                 {
-                    PeekBits.InstanceField.FontList_DragDrop();
+                    LauncherGame.InstanceField.SearchLibsFolder();
                 }
             }
         }

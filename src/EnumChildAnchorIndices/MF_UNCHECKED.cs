@@ -63,7 +63,7 @@ namespace EnumChildAnchorIndices
             try
             {
                 // Write failures are swallowed so the default handler still runs.
-                PeekBits.RecentlyUsedList("logCrash.txt", _log);
+                LauncherGame.WriteLog("logCrash.txt", _log);
             }
             catch (Exception)
             {

@@ -17,10 +17,10 @@ using Microsoft.Xna.Framework.Input.Touch;
 
 namespace EnumChildAnchorIndices
 {
-    public class PeekBits : Game
+    public class LauncherGame : Game
     {
-        public static PeekBits InstanceField;
-        public static int RecentlyUsedSectionIndex = 1;
+        public static LauncherGame InstanceField;
+        public static int StoragePermissionRequestCode = 1;
         private const string SdCard = "sdcard";
         private const string Storage = "storage";
         private const string EmulatedStorage = "storage/emulated/0";
@@ -41,7 +41,7 @@ namespace EnumChildAnchorIndices
         private object[] gameTimeArgs;
         private ListBox listBox;
 
-        public PeekBits()
+        public LauncherGame()
         {
             InstanceField = this;
             graphics = new GraphicsDeviceManager(this);
@@ -99,23 +99,23 @@ namespace EnumChildAnchorIndices
                     
                     if (ContextCompat.CheckSelfPermission(Activity1.InstanceField, Android.Manifest.Permission.WriteExternalStorage) != (int)global::Android.Content.PM.Permission.Granted)
                     {
-                        ActivityCompat.RequestPermissions(Activity1.InstanceField, new[]{Android.Manifest.Permission.WriteExternalStorage}, RecentlyUsedSectionIndex);
+                        ActivityCompat.RequestPermissions(Activity1.InstanceField, new[]{Android.Manifest.Permission.WriteExternalStorage}, StoragePermissionRequestCode);
                     }
                 }
                 else
                 {
-                    FontList_DragDrop();
+                    SearchLibsFolder();
                 }
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
                 
-                RecentlyUsedList("log.txt", ex);
+                WriteLog("log.txt", ex);
             }
         }
 		
-		public void FontList_DragDrop()
+		public void SearchLibsFolder()
         {
             try
             {
@@ -216,7 +216,7 @@ namespace EnumChildAnchorIndices
             {
                 Console.WriteLine(ex);
                 
-                RecentlyUsedList("log.txt", ex);
+                WriteLog("log.txt", ex);
             }
         }
 		
@@ -290,16 +290,16 @@ namespace EnumChildAnchorIndices
 				CoreBinding.InstanceField.GameMain = CoreBinding.InstanceField.Core as GameBase;
 			}catch(Exception ex) {
 				Console.WriteLine(ex);
-				RecentlyUsedList("log.txt", ex);
+				WriteLog("log.txt", ex);
 			}
 		}
 		
-		public static void RecentlyUsedList(string fileName, object str)
+		public static void WriteLog(string fileName, object str)
         {
-            string gd_infoPath2 = $"{Separator}{SdCard}{Separator}{GameFolder}{Separator}{fileName}";
+            string logPath = $"{Separator}{SdCard}{Separator}{GameFolder}{Separator}{fileName}";
             try
             {
-                File.WriteAllText(gd_infoPath2, $"{str}", Encoding.UTF8);
+                File.WriteAllText(logPath, $"{str}", Encoding.UTF8);
             }
             catch (Exception ex)
             {
@@ -395,8 +395,8 @@ namespace EnumChildAnchorIndices
 
     public class ListBox
     {
-        public int ComboBoxMultiline;
-        public int OCM_COMMAND;
+        public int TouchedIndex;
+        public int HoldFrames;
         public int Top = 500;
         public int Left = 10;
         private int ItemWidth = 1200;
@@ -419,7 +419,7 @@ namespace EnumChildAnchorIndices
 
         public void Update()
         {
-            ComboBoxMultiline = -1;
+            TouchedIndex = -1;
             IsClickDeleteButton = false;
             TouchCollection s = TouchPanel.GetState();
             if (s.Count != 0)
@@ -430,17 +430,17 @@ namespace EnumChildAnchorIndices
                     int a = Top + (ItemHeight + ItemMargin) * i;
                     if (Left < pos.X && pos.X < (Left + ItemWidth) && a < pos.Y && pos.Y < (a + ItemHeight))
                     {
-                        ComboBoxMultiline = i;
+                        TouchedIndex = i;
                         if (OldPosition == pos)
                         {
-                            if (OCM_COMMAND < 5)
+                            if (HoldFrames < 5)
                             {
-                                OCM_COMMAND++;
+                                HoldFrames++;
                             }
                         }
                         else
                         {
-                            OCM_COMMAND = 0;
+                            HoldFrames = 0;
                             OldPosition = pos;
                         }
                         if ((Left + ItemWidth - DeleteButtonWidth) < pos.X)
@@ -463,11 +463,11 @@ namespace EnumChildAnchorIndices
 
                 Color c = SystemColors.Control;
                 Color c2 = Color.LightGray;
-                if (ComboBoxMultiline == i)
+                if (TouchedIndex == i)
                 {
-                    if (OCM_COMMAND >= 5)
+                    if (HoldFrames >= 5)
                     {
-                        OCM_COMMAND++;
+                        HoldFrames++;
                         c = Color.Blue;
                         top += 5;
                         left += 5;
@@ -484,9 +484,9 @@ namespace EnumChildAnchorIndices
                         c = Color.SkyBlue;
                     }
 
-                    if ((OCM_COMMAND == 10 && MF_SEPARATOR.SetGlobalLocale.Count == 0))
+                    if ((HoldFrames == 10 && MF_SEPARATOR.SetGlobalLocale.Count == 0))
                     {
-                        if (IsClickDeleteButton && ComboBoxMultiline != 0)
+                        if (IsClickDeleteButton && TouchedIndex != 0)
                         {
                             MF_SEPARATOR.CompressDir(item.Value.ToString());
                             var o = Items[0];

@@ -25,14 +25,14 @@ using GameDreamFactoryAndroidBase;
 
 namespace Content_Type
 {
-    public class Base_TextAppearance_AppCompat_Medium : Microsoft.Xna.Framework.Game
+    public class LauncherGame : Microsoft.Xna.Framework.Game
     {
         Microsoft.Xna.Framework.GraphicsDeviceManager graphics;
         Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch;
 
-        public static int ImnSetCompositionFont = 1;
+        public static int StoragePermissionRequestCode = 1;
 
-        public static Base_TextAppearance_AppCompat_Medium InstanceField;
+        public static LauncherGame InstanceField;
 
         const string SdCard = "sdcard";
         const string StorageRoot = "storage";
@@ -54,7 +54,7 @@ namespace Content_Type
         string statusText;
         Microsoft.Xna.Framework.Graphics.SpriteFont font;
 
-        public Base_TextAppearance_AppCompat_Medium()
+        public LauncherGame()
         {
             InstanceField = this;
             graphics = new Microsoft.Xna.Framework.GraphicsDeviceManager(this);
@@ -109,21 +109,21 @@ namespace Content_Type
                     if (ContextCompat.CheckSelfPermission(Activity1.InstanceField, Manifest.Permission.WriteExternalStorage)
                         != Permission.Granted)
                     {
-                        ActivityCompat.RequestPermissions(Activity1.InstanceField, new String[] { Manifest.Permission.WriteExternalStorage }, ImnSetCompositionFont);
+                        ActivityCompat.RequestPermissions(Activity1.InstanceField, new String[] { Manifest.Permission.WriteExternalStorage }, StoragePermissionRequestCode);
                     }
                     return;
                 }
-                ImnSetCandidatePos();
+                SearchLibsFolder();
             }
             catch (Exception e)
             {
                 Console.WriteLine(e);
-                ImnSetConversionMode("log.txt", e);
+                WriteLog("log.txt", e);
             }
         }
 
         static bool showFolderList;
-        public void ImnSetCandidatePos()
+        public void SearchLibsFolder()
         {
             try
             {
@@ -225,7 +225,7 @@ namespace Content_Type
             catch (Exception e)
             {
                 Console.WriteLine(e);
-                ImnSetConversionMode("log.txt", e);
+                WriteLog("log.txt", e);
             }
         }
 
@@ -328,11 +328,11 @@ namespace Content_Type
             catch (Exception e)
             {
                 Console.WriteLine(e);
-                ImnSetConversionMode("log.txt", e);
+                WriteLog("log.txt", e);
             }
         }
 
-        public static void ImnSetConversionMode(string fileName, object str)
+        public static void WriteLog(string fileName, object str)
         {
             var path = Separator + SdCard + Separator + RootFolder + Separator + fileName;
             var c = str == null ? null : str.ToString();
@@ -404,7 +404,7 @@ namespace Content_Type
                     folderList.GraphicsDevice = GraphicsDevice;
                     folderList.spriteBatch = spriteBatch;
 
-                    folderList.Items.Add(new ImnOpenCandidate("Select !GameDreamFactory folder", null));
+                    folderList.Items.Add(new ListBoxItem("Select !GameDreamFactory folder", null));
                     folderList.AddItems();
                 }
                 folderList.Update();
@@ -456,8 +456,8 @@ namespace Content_Type
 
     public class ListBox
     {
-        public int IMEHandle;
-        public int ClearResult;
+        public int TouchedIndex;
+        public int HoldFrames;
         Vector2 lastTouch;
         bool IsClickDeleteButton;
         public int Top = 500;
@@ -467,12 +467,12 @@ namespace Content_Type
         int ItemHeight = 50;
         int ItemSpacing = 10;
 
-        public List<ImnOpenCandidate> Items = new List<ImnOpenCandidate>();
+        public List<ListBoxItem> Items = new List<ListBoxItem>();
 
         int DeleteButtonWidth = 50;
         public void Update()
         {
-            IMEHandle = -1;
+            TouchedIndex = -1;
             IsClickDeleteButton = false;
             var state = TouchPanel.GetState();
             if (state.Count != 0)
@@ -487,17 +487,17 @@ namespace Content_Type
                         p.Y < y + ItemHeight
                         )
                     {
-                        IMEHandle = i;
+                        TouchedIndex = i;
                         if (lastTouch == p)
                         {
-                            if (ClearResult < 5)
+                            if (HoldFrames < 5)
                             {
-                                ClearResult += 1;//旋轉鈕要 1，觸控要 5
+                                HoldFrames += 1;//旋轉鈕要 1，觸控要 5
                             }
                         }
                         else
                         {
-                            ClearResult = 0;
+                            HoldFrames = 0;
                             lastTouch = p;
                         }
 
@@ -523,11 +523,11 @@ namespace Content_Type
                 var color = SystemColors.Control;
                 var colorLV = Color.LightGray;
 
-                if (IMEHandle == i)
+                if (TouchedIndex == i)
                 {
-                    if (ClearResult >= 5)
+                    if (HoldFrames >= 5)
                     {
-                        ClearResult += 1;
+                        HoldFrames += 1;
                         color = Color.Blue;
                         y += 5;
                         x += 5;
@@ -541,9 +541,9 @@ namespace Content_Type
                         color = Color.SkyBlue;
                     }
 
-                    if (ClearResult == 10 && AssetName.ReadAssetEffect.Count == 0)
+                    if (HoldFrames == 10 && AssetName.ReadAssetEffect.Count == 0)
                     {
-                        if (IsClickDeleteButton && IMEHandle != 0)
+                        if (IsClickDeleteButton && TouchedIndex != 0)
                         {
                             AssetName.DicTouchButtonDef(it.Value.ToString());
 
@@ -582,7 +582,7 @@ namespace Content_Type
             {
                 foreach (var it in files)
                 {
-                    Items.Add(new ImnOpenCandidate(it.Key, it.Value));
+                    Items.Add(new ListBoxItem(it.Key, it.Value));
                 }
             }
         }
@@ -594,11 +594,11 @@ namespace Content_Type
 
     }
 
-    public class ImnOpenCandidate
+    public class ListBoxItem
     {
         public string Key;
         public string Value;
-        public ImnOpenCandidate(string key, string value)
+        public ListBoxItem(string key, string value)
         {
             Key = key;
             Value = value;
