@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Android.App;
-using EnumChildAnchorIndices;
-using Content_Type;
 using GameDreamFactoryAndroidBase;
 using static Isolated;
 
@@ -13,11 +11,11 @@ public record Versions(string Activity, string Status, string List, Func<object>
 {
     public static readonly Versions Enum = new Versions("EnumChildAnchorIndices.Activity1", "statusMessage", "listBox",
         () => CoreBinding.InstanceField.Core, () => (ActivityBase)EnumChildAnchorIndices.Activity1.InstanceField,
-        () => MF_SEPARATOR.SetGlobalLocale.Count, () => MF_SEPARATOR.UpdateSampleText, MF_SEPARATOR.CompressDir);
+        () => EnumChildAnchorIndices.GamesList.AllFiles.Count, () => EnumChildAnchorIndices.GamesList.IndexingDone, EnumChildAnchorIndices.GamesList.RemoveLine);
 
     public static readonly Versions ContentType = new Versions("Content_Type.Activity1", "statusText", "folderList",
         () => LoadedCore.InstanceField.Core, () => (ActivityBase)Content_Type.Activity1.InstanceField,
-        () => AssetName.ReadAssetEffect.Count, () => AssetName.ImeKeyUp, AssetName.DicTouchButtonDef);
+        () => Content_Type.GamesList.AllFiles.Count, () => Content_Type.GamesList.IndexingDone, Content_Type.GamesList.RemoveLine);
 
     public List<string> CoreCalls => CallsOf(Core());
 

@@ -66,7 +66,7 @@ namespace Content_Type {
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            // InstanceField has to be set before the game runs, because AssetName starts
+            // InstanceField has to be set before the game runs, because GamesList starts
             // activities and resolves content through it.
             InstanceField = this;
             LauncherGame game = new LauncherGame();
@@ -77,27 +77,27 @@ namespace Content_Type {
             InitializeTypeReaders.pMD_Skin().init(this);
         }
         
-        public override void GetAllFiles(string path, Dictionary<string, byte[]> exList)
+        public override void GetAllFiles(string path, Dictionary<string, byte[]> files)
         {
             if (path != null)
             {
-                AssetName.Lz4DecoderStream(path);
+                GamesList.OpenFolder(path);
             }
-            // Lz4DecoderStream only queues the load on the thread pool, so this loop sees whatever
+            // OpenFolder only queues the load on the thread pool, so this loop sees whatever
             // the index holds at that moment. Keys map to null because only the names are listed
             // here.
-            foreach (KeyValuePair<string, GetContentReaderFromXnb> kv in AssetName.LzxDecoderStream)
+            foreach (KeyValuePair<string, IndexedFile> kv in GamesList.CurrentFiles)
             {
-                exList[kv.Key] = null;
+                files[kv.Key] = null;
             }
         }
         
         public override byte[] ReadAllBytes(string path)
         {
-            GetContentReaderFromXnb s;
-            if (AssetName.ReadAssetEffect.TryGetValue(path, out s))
+            IndexedFile file;
+            if (GamesList.AllFiles.TryGetValue(path, out file))
             {
-                return s.Bytes;
+                return file.Bytes;
             }
             return null;
         }
@@ -159,9 +159,9 @@ namespace Content_Type {
                             data});
             }
             base.OnActivityResult(requestCode, resultCode, data);
-            // AssetName sees every result after the game does, but it only acts on its own request
+            // GamesList sees every result after the game does, but it only acts on its own request
             // code.
-            AssetName.OnActivityResult(requestCode, resultCode, data);
+            GamesList.OnActivityResult(requestCode, resultCode, data);
         }
         
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
@@ -316,7 +316,7 @@ namespace Content_Type {
         }
     }
 
-    public class AssetName
+    public class GamesList
     {
         
         private const int OpenDocumentTreeRequestCode = 3;
@@ -330,7 +330,7 @@ namespace Content_Type {
         
         private const string TreeUriPrefix = "content://com.android.externalstorage.documents/tree/primary%3A";
         
-        public static bool ImeKeyUp;
+        public static bool IndexingDone;
         
         private const int LoadingStartedMessage = 6;
         
@@ -356,10 +356,10 @@ namespace Content_Type {
             {
                 Android.Net.Uri treeUri = data.Data;
                 // The folder is walked on the thread pool so the picker result returns at once.
-                // ImeKeyUp is false for the whole walk and true again once it ends.
+                // IndexingDone is false for the whole walk and true again once it ends.
                 ThreadPool.QueueUserWorkItem(m =>
                 {
-                    ImeKeyUp = false;
+                    IndexingDone = false;
                     LoadFromTree(treeUri);
                     string id = treeUri.ToString().Replace(TreeUriPrefix, "");
                     Android.Net.Uri uri_data = Android.Net.Uri.Parse(treeUri?.ToString() + "/document/primary%3A" + id + "%2Fdata");
@@ -368,14 +368,14 @@ namespace Content_Type {
                     {
                         AddLine(treeUri?.ToString() ?? "");
                     }
-                    ImeKeyUp = true;
+                    IndexingDone = true;
                 });
             }
         }
         
-        public static ConcurrentDictionary<string, GetContentReaderFromXnb> ReadAssetEffect = new ConcurrentDictionary<string, GetContentReaderFromXnb>();
+        public static ConcurrentDictionary<string, IndexedFile> AllFiles = new ConcurrentDictionary<string, IndexedFile>();
         
-        public static ConcurrentDictionary<string, GetContentReaderFromXnb> LzxDecoderStream = new ConcurrentDictionary<string, GetContentReaderFromXnb>();
+        public static ConcurrentDictionary<string, IndexedFile> CurrentFiles = new ConcurrentDictionary<string, IndexedFile>();
         
         private static void AddLine(string line)
         {
@@ -386,13 +386,13 @@ namespace Content_Type {
                 return;
             }
             _lineAdded = true;
-            GetFile(out string dirPath, out string filePath, out string text, out Dictionary<string, string> showNumberGroup);
+            GetFile(out string dirPath, out string filePath, out string text, out Dictionary<string, string> games);
             if (dirPath != null)
             {
                 string add_str = line + "\r\n";
                 if (filePath != null)
                 {
-                    if (!showNumberGroup.ContainsValue(line))
+                    if (!games.ContainsValue(line))
                     {
                         // Adds a line break first so the new entry is not joined onto the last
                         // line of a file that lacks a final newline.
@@ -410,9 +410,9 @@ namespace Content_Type {
             }
         }
         
-        public static void DicTouchButtonDef(string entry)
+        public static void RemoveLine(string entry)
         {
-            GetFile(out string dirPath, out string filePath, out string text, out Dictionary<string, string> showNumberGroup);
+            GetFile(out string dirPath, out string filePath, out string text, out Dictionary<string, string> games);
             if (text != null)
             {
                 Boolean contains = false;
@@ -439,14 +439,14 @@ namespace Content_Type {
             }
         }
         
-        public static void GetFile(out string dirPath, out string filePath, out string text, out Dictionary<string, string> showNumberGroup)
+        public static void GetFile(out string dirPath, out string filePath, out string text, out Dictionary<string, string> games)
         {
             dirPath = null;
             filePath = null;
             text = null;
-            showNumberGroup = null;
+            games = null;
             // The visible folder is checked before the hidden ".!" one. When neither exists the
-            // visible one is created, and filePath, text and showNumberGroup stay null, which
+            // visible one is created, and filePath, text and games stay null, which
             // makes AddLine write a new config file.
             var parentDir = "/sdcard/!GameDreamFactory/";
             if (Directory.Exists(parentDir))
@@ -474,7 +474,7 @@ namespace Content_Type {
             {
                 filePath = configPath;
                 text = File.ReadAllText(filePath);
-                showNumberGroup = new Dictionary<string, string>();
+                games = new Dictionary<string, string>();
                 string[] lines = text.Split(new char[] {
                                 '\r',
                                 '\n'}, StringSplitOptions.RemoveEmptyEntries);
@@ -495,13 +495,13 @@ namespace Content_Type {
                     if (line.StartsWith("content:") || (Directory.Exists(line) && Directory.Exists(line + "/data")) || (File.Exists(line)))
                     {
                         counter++;
-                        showNumberGroup[counter.ToString() + " " + ImeRequest(Path.GetFileName(Uri.UnescapeDataString(line.Replace(TreeUriPrefix, ""))))] = line;
+                        games[counter.ToString() + " " + ToPrintable(Path.GetFileName(Uri.UnescapeDataString(line.Replace(TreeUriPrefix, ""))))] = line;
                     }
                 }
             }
         }
         
-        public static string ImeRequest(string source)
+        public static string ToPrintable(string source)
         {
             StringBuilder stringBuilder = new StringBuilder();
             string message = source;
@@ -523,20 +523,20 @@ namespace Content_Type {
             return stringBuilder.ToString();
         }
 
-        public static bool GoRightThroughFolded_ColumnSelectionMode
+        public static bool HasFiles
         {
             get
             {
                 // True once any file has been indexed in this process.
-                return ReadAssetEffect.Count != 0;
+                return AllFiles.Count != 0;
             }
         }
 
-        public static void Lz4DecoderStream(string path)
+        public static void OpenFolder(string path)
         {
             ThreadPool.QueueUserWorkItem(m =>
             {
-                ImeKeyUp = false;
+                IndexingDone = false;
                 // An empty path opens the folder picker, a content URI walks the document tree,
                 // and anything else is walked as a file system directory.
                 if (string.IsNullOrWhiteSpace(path))
@@ -549,12 +549,12 @@ namespace Content_Type {
                 }
                 else
                 {
-                    LzxDecoderStream.Clear();
-                    GetContentReaderFromXnb contentReaderFromXnb = new GetContentReaderFromXnb() { FullPath = path, };
+                    CurrentFiles.Clear();
+                    IndexedFile folder = new IndexedFile() { FullPath = path, };
                     NotifyLoadingStarted();
                     try
                     {
-                        AddDirectoryFiles(contentReaderFromXnb);
+                        AddDirectoryFiles(folder);
                     }
                     catch (Exception e)
                     {
@@ -562,7 +562,7 @@ namespace Content_Type {
                     }
                     NotifyLoadingFinished();
                 }
-                ImeKeyUp = true;
+                IndexingDone = true;
             });
         }
         
@@ -572,16 +572,16 @@ namespace Content_Type {
             {
                 try
                 {
-                    LzxDecoderStream.Clear();
+                    CurrentFiles.Clear();
                     var takeFlags = ActivityFlags.GrantReadUriPermission | ActivityFlags.GrantWriteUriPermission;
                     // Taking a persistable grant keeps the tree URI readable after a restart,
                     // which matters because the config file stores it. Any failure while walking
                     // the tree opens the picker again.
                     Activity1.InstanceField.ContentResolver?.TakePersistableUriPermission(treeUri, takeFlags);
                     DocumentFile documentFile = DocumentFile.FromTreeUri(Activity1.InstanceField, treeUri);
-                    GetContentReaderFromXnb analyzeGame = new GetContentReaderFromXnb() { DocumentFile = documentFile, FullPath = "/" + documentFile.Name };
+                    IndexedFile root = new IndexedFile() { DocumentFile = documentFile, FullPath = "/" + documentFile.Name };
                     NotifyLoadingStarted();
-                    AddDocumentFiles(analyzeGame);
+                    AddDocumentFiles(root);
                     NotifyLoadingFinished();
                 }
                 catch (Exception e)
@@ -629,45 +629,45 @@ namespace Content_Type {
             }
         }
 
-        private static void AddDocumentFiles(GetContentReaderFromXnb folder)
+        private static void AddDocumentFiles(IndexedFile folder)
         {
             foreach (var item in folder.DocumentFile.ListFiles())
             {
-                GetContentReaderFromXnb analyzeGame = new GetContentReaderFromXnb() { DocumentFile = item, FullPath = folder.FullPath + "/" + item.Name };
+                IndexedFile entry = new IndexedFile() { DocumentFile = item, FullPath = folder.FullPath + "/" + item.Name };
                 if (item.IsDirectory)
                 {
-                    AddDocumentFiles(analyzeGame);
+                    AddDocumentFiles(entry);
                 }
                 else if (item.IsFile)
                 {
                     // Keys are stored lowercased, so a lookup through ReadAllBytes only finds a
                     // path given in lowercase.
-                    string key = analyzeGame.FullPath.ToLower();
-                    ReadAssetEffect[key] = analyzeGame;
-                    // Both maps get the same object. LzxDecoderStream is cleared on each load,
-                    // while ReadAssetEffect is not, so files from earlier loads can still be read.
-                    LzxDecoderStream[key] = analyzeGame;
+                    string key = entry.FullPath.ToLower();
+                    AllFiles[key] = entry;
+                    // Both maps get the same object. CurrentFiles is cleared on each load,
+                    // while AllFiles is not, so files from earlier loads can still be read.
+                    CurrentFiles[key] = entry;
                 }
             }
         }
         
-        private static void AddDirectoryFiles(GetContentReaderFromXnb dirPath)
+        private static void AddDirectoryFiles(IndexedFile folder)
         {
-            foreach (var item in Directory.GetDirectories(dirPath.FullPath))
+            foreach (var item in Directory.GetDirectories(folder.FullPath))
             {
-                AddDirectoryFiles(new GetContentReaderFromXnb() { FullPath = item, });
+                AddDirectoryFiles(new IndexedFile() { FullPath = item, });
             }
-            foreach (var item in Directory.GetFiles(dirPath.FullPath))
+            foreach (var item in Directory.GetFiles(folder.FullPath))
             {
-                GetContentReaderFromXnb analyzeGame = new GetContentReaderFromXnb() { FullPath = item };
+                IndexedFile file = new IndexedFile() { FullPath = item };
                 string key = item.ToLower();
-                ReadAssetEffect[key] = analyzeGame;
-                LzxDecoderStream[key] = analyzeGame;
+                AllFiles[key] = file;
+                CurrentFiles[key] = file;
             }
         }
     }
     
-    public class GetContentReaderFromXnb
+    public class IndexedFile
     {
         
         public AndroidX.DocumentFile.Provider.DocumentFile DocumentFile;

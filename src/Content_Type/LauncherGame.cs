@@ -69,9 +69,9 @@ namespace Content_Type
         System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
             var assemblyName = new AssemblyName(args.Name);
-            if (AssetName.GoRightThroughFolded_ColumnSelectionMode) 
+            if (GamesList.HasFiles) 
             {
-                foreach (var it in AssetName.ReadAssetEffect)
+                foreach (var it in GamesList.AllFiles)
                 {
                     var fullPath = it.Value.FullPath;
                     if (fullPath.EndsWith("/" + assemblyName.Name + ".dll",
@@ -250,9 +250,9 @@ namespace Content_Type
                     AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
                     System.Reflection.Assembly dynamicAssembly = null;
 
-                    if (AssetName.GoRightThroughFolded_ColumnSelectionMode)
+                    if (GamesList.HasFiles)
                     {
-                        foreach (var it in AssetName.ReadAssetEffect)
+                        foreach (var it in GamesList.AllFiles)
                         {
                             if (it.Value.FullPath.EndsWith("/GameDreamFactoryAndroidCore.dll",
                                 StringComparison.OrdinalIgnoreCase))
@@ -390,7 +390,7 @@ namespace Content_Type
                 gameTimeArgs[0] = gameTime;
                 LoadedCore.InstanceField.UpdateMethod.Invoke(LoadedCore.InstanceField.Core, gameTimeArgs);
             }
-            else if (AssetName.ReadAssetEffect.Count != 0 && AssetName.ImeKeyUp)
+            else if (GamesList.AllFiles.Count != 0 && GamesList.IndexingDone)
             {
                 LoadCoreAssembly();
             }
@@ -440,11 +440,11 @@ namespace Content_Type
                 if (showFolderList)
                 {
                     folderList.Draw();
-                    if (AssetName.ReadAssetEffect.Count != 0)
+                    if (GamesList.AllFiles.Count != 0)
                     {
                         Texture2DHelper.FillRectangle(0f, 0f, graphics.PreferredBackBufferWidth, graphics.PreferredBackBufferHeight, Color.Black * 0.5f);
 
-                        spriteBatch.DrawString(font, ">", new Microsoft.Xna.Framework.Vector2(AssetName.ReadAssetEffect.Count, 0),
+                        spriteBatch.DrawString(font, ">", new Microsoft.Xna.Framework.Vector2(GamesList.AllFiles.Count, 0),
                                Microsoft.Xna.Framework.Color.White, 0.0f, Microsoft.Xna.Framework.Vector2.Zero, 3, SpriteEffects.None, 0.0f);
                     }
                 }
@@ -541,11 +541,11 @@ namespace Content_Type
                         color = Color.SkyBlue;
                     }
 
-                    if (HoldFrames == 10 && AssetName.ReadAssetEffect.Count == 0)
+                    if (HoldFrames == 10 && GamesList.AllFiles.Count == 0)
                     {
                         if (IsClickDeleteButton && TouchedIndex != 0)
                         {
-                            AssetName.DicTouchButtonDef(it.Value.ToString());
+                            GamesList.RemoveLine(it.Value.ToString());
 
                             var first = Items[0];
                             Items.Clear();
@@ -554,7 +554,7 @@ namespace Content_Type
                         }
                         else
                         {
-                            AssetName.Lz4DecoderStream(it.Value);
+                            GamesList.OpenFolder(it.Value);
                         }
                     }
                 }
@@ -575,12 +575,12 @@ namespace Content_Type
 
         public void AddItems()
         {
-            string textName, file, path;
-            Dictionary<string, string> files;
-            AssetName.GetFile(out textName, out file, out path, out files);
-            if (files != null)
+            string dirPath, filePath, text;
+            Dictionary<string, string> games;
+            GamesList.GetFile(out dirPath, out filePath, out text, out games);
+            if (games != null)
             {
-                foreach (var it in files)
+                foreach (var it in games)
                 {
                     Items.Add(new ListBoxItem(it.Key, it.Value));
                 }

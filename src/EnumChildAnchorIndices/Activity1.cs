@@ -45,11 +45,11 @@ namespace EnumChildAnchorIndices
         {
             if (path != null)
             {
-                // Scanning runs on the thread pool, so this loop may see MF_STRING before the new
+                // Scanning runs on the thread pool, so this loop may see CurrentFiles before the new
                 // scan fills it.
-                MF_SEPARATOR.MF_POPUP(path);
+                GamesList.OpenFolder(path);
             }
-            foreach (var item in MF_SEPARATOR.MF_STRING)
+            foreach (var item in GamesList.CurrentFiles)
             {
                 files[item.Key] = null;
             }
@@ -59,7 +59,7 @@ namespace EnumChildAnchorIndices
         // Lookup keys are lower-cased full paths, so the path must already be lower case to match.
         public override byte[] ReadAllBytes(string path)
         {
-            if (MF_SEPARATOR.SetGlobalLocale.TryGetValue(path, out var control))
+            if (GamesList.AllFiles.TryGetValue(path, out var control))
             {
                 return control.Bytes;
             }
@@ -122,7 +122,7 @@ namespace EnumChildAnchorIndices
             base.OnActivityResult(requestCode, resultCode, data);
             // Runs after the game's handler so the folder picker result is handled whatever the
             // game did.
-            MF_SEPARATOR.OnActivityResult(requestCode, resultCode, data);
+            GamesList.OnActivityResult(requestCode, resultCode, data);
         }
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)

@@ -54,9 +54,9 @@ namespace EnumChildAnchorIndices
 		private System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args) 
 		{
 			var tName = new System.Reflection.AssemblyName(args.Name);
-			if (MF_SEPARATOR.WorkingBufferSizeMin)
+			if (GamesList.HasFiles)
             {
-                foreach (var kvp in MF_SEPARATOR.SetGlobalLocale)
+                foreach (var kvp in GamesList.AllFiles)
                 {
                     var fullPath = kvp.Value.FullPath;
                     if (fullPath.EndsWith($"{Separator}{tName.Name}.dll", StringComparison.OrdinalIgnoreCase) ||
@@ -239,9 +239,9 @@ namespace EnumChildAnchorIndices
 				{
 					AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
 					Assembly asm = null;
-					if (MF_SEPARATOR.WorkingBufferSizeMin)
+					if (GamesList.HasFiles)
                     {
-                         foreach (var kvp in MF_SEPARATOR.SetGlobalLocale)
+                         foreach (var kvp in GamesList.AllFiles)
                          {
                              if (kvp.Value.FullPath.EndsWith($"{Separator}GameDreamFactoryAndroidCore.dll", StringComparison.OrdinalIgnoreCase))
                              {
@@ -335,7 +335,7 @@ namespace EnumChildAnchorIndices
                 gameTimeArgs[0] = gameTime;
                 CoreBinding.InstanceField.UpdateMethod.Invoke(CoreBinding.InstanceField.Core, gameTimeArgs);
             } 
-            else if (MF_SEPARATOR.SetGlobalLocale.Count != 0 && MF_SEPARATOR.UpdateSampleText)
+            else if (GamesList.AllFiles.Count != 0 && GamesList.IndexingDone)
             {
                 LoadCore();
             } 
@@ -379,10 +379,10 @@ namespace EnumChildAnchorIndices
                 if (storageReadable)
                 {
                     listBox.Draw();
-                    if (MF_SEPARATOR.SetGlobalLocale.Count != 0)
+                    if (GamesList.AllFiles.Count != 0)
                     {
                         Texture2DHelper.FillRectangle(0,0, graphics.PreferredBackBufferWidth, graphics.PreferredBackBufferHeight, Color.Black * 0.5f);
-                        spriteBatch.DrawString(font, ">", new Vector2(MF_SEPARATOR.SetGlobalLocale.Count, 0), Color.White, 0, Vector2.Zero, 3, SpriteEffects.None, 0);
+                        spriteBatch.DrawString(font, ">", new Vector2(GamesList.AllFiles.Count, 0), Color.White, 0, Vector2.Zero, 3, SpriteEffects.None, 0);
                     }
                 }
                 
@@ -484,11 +484,11 @@ namespace EnumChildAnchorIndices
                         c = Color.SkyBlue;
                     }
 
-                    if ((HoldFrames == 10 && MF_SEPARATOR.SetGlobalLocale.Count == 0))
+                    if ((HoldFrames == 10 && GamesList.AllFiles.Count == 0))
                     {
                         if (IsClickDeleteButton && TouchedIndex != 0)
                         {
-                            MF_SEPARATOR.CompressDir(item.Value.ToString());
+                            GamesList.RemoveLine(item.Value.ToString());
                             var o = Items[0];
                             Items.Clear();
                             Items.Add(o);
@@ -496,7 +496,7 @@ namespace EnumChildAnchorIndices
                         }
                         else
                         {
-                            MF_SEPARATOR.MF_POPUP(item.Value);
+                            GamesList.OpenFolder(item.Value);
                         }
                     }
 
@@ -516,7 +516,7 @@ namespace EnumChildAnchorIndices
 
         public void AddItems()
         {
-            MF_SEPARATOR.GetFile(out string _, out string _, out string _, out Dictionary<string, string> dic);
+            GamesList.GetFile(out string _, out string _, out string _, out Dictionary<string, string> dic);
             if (dic != null)
             {
                 foreach (var item in dic)

@@ -5,7 +5,7 @@ using Stream = System.IO.Stream;
 
 namespace EnumChildAnchorIndices
 {
-    public class SetControl
+    public class IndexedFile
     {
         public DocumentFile DocumentFile;
         public string FullPath;

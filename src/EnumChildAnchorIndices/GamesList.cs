@@ -13,7 +13,7 @@ using Uri = Android.Net.Uri;
 
 namespace EnumChildAnchorIndices
 {
-    public class MF_SEPARATOR
+    public class GamesList
     {
         /// <summary>
         /// Request code for the tree picker; OnActivityResult matches on it.
@@ -34,16 +34,16 @@ namespace EnumChildAnchorIndices
         private const string PrintableChars = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~";
 
         /// <summary>
-        /// Both maps are keyed by lower-cased path. SetGlobalLocale accumulates across scans, while
-        /// MF_STRING is cleared for each new scan.
+        /// Both maps are keyed by lower-cased path. AllFiles accumulates across scans, while
+        /// CurrentFiles is cleared for each new scan.
         /// </summary>
-        public static ConcurrentDictionary<string, SetControl> SetGlobalLocale = new ConcurrentDictionary<string, SetControl>();
-        public static ConcurrentDictionary<string, SetControl> MF_STRING = new ConcurrentDictionary<string, SetControl>();
+        public static ConcurrentDictionary<string, IndexedFile> AllFiles = new ConcurrentDictionary<string, IndexedFile>();
+        public static ConcurrentDictionary<string, IndexedFile> CurrentFiles = new ConcurrentDictionary<string, IndexedFile>();
 
         /// <summary>
         /// False while a scan runs on the thread pool and true once it finishes.
         /// </summary>
-        public static bool UpdateSampleText;
+        public static bool IndexingDone;
 
         private const int LoadingNotification = 6;
         private const int LoadedNotification = 7;
@@ -71,7 +71,7 @@ namespace EnumChildAnchorIndices
                         // Tree walking is slow, so it runs off the UI thread.
                         ThreadPool.QueueUserWorkItem(m =>
                         {
-                            UpdateSampleText = false;
+                            IndexingDone = false;
                             OpenTree(uri);
                             var folderName = uri.ToString().Replace(TreeUriPrefix, "");
                             // Builds the document URI of the picked folder's data child; only
@@ -82,7 +82,7 @@ namespace EnumChildAnchorIndices
                             {
                                 AddLine(uri + "");
                             }
-                            UpdateSampleText = true;
+                            IndexingDone = true;
                         });
                     }
                 }
@@ -131,7 +131,7 @@ namespace EnumChildAnchorIndices
         /// Rewrites the config without any line exactly equal to line; empty lines are dropped too,
         /// and nothing is written if no match is found.
         /// </summary>
-        public static void CompressDir(string line)
+        public static void RemoveLine(string line)
         {
             GetFile(out var dirPath, out var filePath, out var txt, out var games);
             if (txt != null)
@@ -207,7 +207,7 @@ namespace EnumChildAnchorIndices
                                 var name = Path.GetFileName(System.Uri.UnescapeDataString(path.Replace(TreeUriPrefix, "")));
                                 // Keys are numbered in file order, such as "1 MyGame", so two
                                 // games with the same name stay separate.
-                                games[count + " " + AddFontToRecent(name)] = path;
+                                games[count + " " + ToPrintable(name)] = path;
                             }
                         }
                     }
@@ -224,7 +224,7 @@ namespace EnumChildAnchorIndices
         /// Every character outside printable ASCII becomes '*', so a name with two non-ASCII
         /// letters shows two asterisks.
         /// </summary>
-        public static string AddFontToRecent(string source)
+        public static string ToPrintable(string source)
         {
             var name = new StringBuilder();
             foreach (char c in source)
@@ -241,17 +241,17 @@ namespace EnumChildAnchorIndices
             return name.ToString();
         }
 
-        public static bool WorkingBufferSizeMin => SetGlobalLocale.Count != 0;
+        public static bool HasFiles => AllFiles.Count != 0;
 
         /// <summary>
         /// Paths with the content: scheme are read as document trees, others as plain directories.
         /// An empty path opens the folder picker.
         /// </summary>
-        public static void MF_POPUP(string path)
+        public static void OpenFolder(string path)
         {
             ThreadPool.QueueUserWorkItem(m =>
             {
-                UpdateSampleText = false;
+                IndexingDone = false;
                 if (string.IsNullOrWhiteSpace(path))
                 {
                     OpenTree(null);
@@ -264,13 +264,13 @@ namespace EnumChildAnchorIndices
                     }
                     else
                     {
-                        MF_STRING.Clear();
-                        var window = new SetControl();
-                        window.FullPath = path;
+                        CurrentFiles.Clear();
+                        var folder = new IndexedFile();
+                        folder.FullPath = path;
                         NotifyLoading();
                         try
                         {
-                            AddDirectoryFiles(window);
+                            AddDirectoryFiles(folder);
                         }
                         catch (Exception ea)
                         {
@@ -279,7 +279,7 @@ namespace EnumChildAnchorIndices
                         NotifyLoaded();
                     }
                 }
-                UpdateSampleText = true;
+                IndexingDone = true;
             });
         }
 
@@ -289,18 +289,18 @@ namespace EnumChildAnchorIndices
             {
                 try
                 {
-                    MF_STRING.Clear();
+                    CurrentFiles.Clear();
                     var flags = ActivityFlags.GrantReadUriPermission | ActivityFlags.GrantWriteUriPermission;
                     var contentResolver = Activity1.InstanceField.ContentResolver;
                     // Persisting the grant keeps the saved tree URI readable after restart.
                     contentResolver?.TakePersistableUriPermission(uri, flags);
 
                     var folder = DocumentFile.FromTreeUri(Activity1.InstanceField, uri);
-                    var window = new SetControl();
-                    window.DocumentFile = folder;
-                    window.FullPath = "/" + folder.Name;
+                    var root = new IndexedFile();
+                    root.DocumentFile = folder;
+                    root.FullPath = "/" + folder.Name;
                     NotifyLoading();
-                    AddTreeFiles(window);
+                    AddTreeFiles(root);
 
                     NotifyLoaded();
                 }
@@ -342,48 +342,48 @@ namespace EnumChildAnchorIndices
             }
         }
 
-        private static void AddTreeFiles(SetControl folder)
+        private static void AddTreeFiles(IndexedFile folder)
         {
             // Recursive; a very deep tree may exhaust the stack.
             foreach (var child in folder.DocumentFile.ListFiles())
             {
-                var window = new SetControl();
-                window.DocumentFile = child;
-                window.FullPath = folder.FullPath + "/" + child.Name;
+                var entry = new IndexedFile();
+                entry.DocumentFile = child;
+                entry.FullPath = folder.FullPath + "/" + child.Name;
                 if (child.IsDirectory)
                 {
-                    AddTreeFiles(window);
+                    AddTreeFiles(entry);
                 }
                 else if (child.IsFile)
                 {
                     // Lower-cased to match the lookups in ReadAllBytes.
-                    var strName = window.FullPath.ToLower();
-                    SetGlobalLocale[strName] = window;
-                    MF_STRING[strName] = window;
+                    var strName = entry.FullPath.ToLower();
+                    AllFiles[strName] = entry;
+                    CurrentFiles[strName] = entry;
                 }
             }
         }
 
-        private static void AddDirectoryFiles(SetControl dirPath)
+        private static void AddDirectoryFiles(IndexedFile folder)
         {
-            var directories = Directory.GetDirectories(dirPath.FullPath);
+            var directories = Directory.GetDirectories(folder.FullPath);
             foreach (var item in directories)
             {
-                AddDirectoryFiles(new SetControl()
+                AddDirectoryFiles(new IndexedFile()
                 {
                     FullPath = item,
                 });
             }
 
-            var files = Directory.GetFiles(dirPath.FullPath);
+            var files = Directory.GetFiles(folder.FullPath);
             foreach (var item in files)
             {
 
-                var window = new SetControl();
-                window.FullPath = item;
+                var file = new IndexedFile();
+                file.FullPath = item;
                 var strName = item.ToLower();
-                SetGlobalLocale[strName] = window;
-                MF_STRING[strName] = window;
+                AllFiles[strName] = file;
+                CurrentFiles[strName] = file;
             }
         }
     }
