@@ -60,10 +60,10 @@ public class DeviceTests
     }
 
     [Fact]
-    public void EnumChildAnchorIndices_logs_a_crash_and_passes_it_on() { if (Spawn(this)) return; LogsCrashes(Versions.Enum, "MF_UNCHECKED"); }
+    public void EnumChildAnchorIndices_logs_a_crash_and_passes_it_on() { if (Spawn(this)) return; LogsCrashes(Versions.Enum, "CrashHandler"); }
 
     [Fact]
-    public void Content_Type_logs_a_crash_and_passes_it_on() { if (Spawn(this)) return; LogsCrashes(Versions.ContentType, "InitializeTypeReaders"); }
+    public void Content_Type_logs_a_crash_and_passes_it_on() { if (Spawn(this)) return; LogsCrashes(Versions.ContentType, "CrashHandler"); }
 
     // After the game, OnCreate installs the crash handler before the previous one. A crash is
     // written to logCrash.txt with this machine's details and passed on; without storage it is

@@ -36,7 +36,7 @@ namespace EnumChildAnchorIndices
             SetContentView(view);
             // The crash handler is installed only after game.Run returns.
             game.Run();
-            MF_UNCHECKED.m_WaveBuffer().init(this);
+            CrashHandler.GetInstance().init(this);
         }
 
         // A null path skips rescanning and reports the current index. File contents stay null
@@ -73,14 +73,14 @@ namespace EnumChildAnchorIndices
         public override void RegisterListener(Sensor sensor, SensorDelay delay)
         {
             var sensorManager = (SensorManager)GetSystemService(Context.SensorService);
-            sensorManager.RegisterListener(new SetForm(), sensor, delay);
+            sensorManager.RegisterListener(new SensorListener(), sensor, delay);
         }
 
 
         public override void RequestLocationUpdates(string provider, long minTime, float minDistance)
         {
             var locationManager = (LocationManager)GetSystemService(Context.LocationService);
-            locationManager.RequestLocationUpdates(provider, minTime, minDistance, new Form修改窗口());
+            locationManager.RequestLocationUpdates(provider, minTime, minDistance, new LocationListener());
         }
 
         public override bool OnCreateOptionsMenu(IMenu menu)

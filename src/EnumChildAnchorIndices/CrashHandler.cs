@@ -11,7 +11,7 @@ namespace EnumChildAnchorIndices
     /// 用来处理未捕获异常的类.
     /// 实现uncaughtException接口
     /// </summary>
-    public class MF_UNCHECKED : Java.Lang.Object, IUncaughtExceptionHandler
+    public class CrashHandler : Java.Lang.Object, IUncaughtExceptionHandler
     {
         private static IUncaughtExceptionHandler _defaultHandler;
         private Context _context;
@@ -80,18 +80,18 @@ namespace EnumChildAnchorIndices
         /**
          * 为了保证只有一个CrashHandler实例
          */
-        private MF_UNCHECKED()
+        private CrashHandler()
         {
 
         }
 
         /** 获取CrashHandler实例 ,单例模式 */
-        public static MF_UNCHECKED m_WaveBuffer()
+        public static CrashHandler GetInstance()
         {
             return _instance;
         }
 
-        private static MF_UNCHECKED _instance = new MF_UNCHECKED();
+        private static CrashHandler _instance = new CrashHandler();
 
         /**
          * 初始化,注册Context对象, 获取系统默认的UncaughtException处理器, 设置该CrashHandler为程序的默认处理器

@@ -4,7 +4,7 @@ using System;
 
 namespace EnumChildAnchorIndices
 {
-    public class Form修改窗口 : Java.Lang.Object, ILocationListener
+    public class LocationListener : Java.Lang.Object, ILocationListener
     {
         /// <summary>
         /// Forwards each location to the game, or to the reflected OnLocationChanged method when no

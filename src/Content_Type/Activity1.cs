@@ -74,7 +74,7 @@ namespace Content_Type {
             SetContentView(view);
             game.Run();
             // The crash handler is installed after Run has been called.
-            InitializeTypeReaders.pMD_Skin().init(this);
+            CrashHandler.GetInstance().init(this);
         }
         
         public override void GetAllFiles(string path, Dictionary<string, byte[]> files)
@@ -105,13 +105,13 @@ namespace Content_Type {
         public override void RegisterListener(Sensor sensor, SensorDelay delay)
         {
             SensorManager sensorManager = (SensorManager)this.GetSystemService(SensorService);
-            sensorManager.RegisterListener(new ContentReader(), sensor, delay);
+            sensorManager.RegisterListener(new SensorListener(), sensor, delay);
         }
         
         public override void RequestLocationUpdates(string provider, long minTime, float minDistance)
         {
             LocationManager manager = (LocationManager)this.GetSystemService(LocationService);
-            manager.RequestLocationUpdates(provider, minTime, minDistance, new LoadEffect());
+            manager.RequestLocationUpdates(provider, minTime, minDistance, new LocationListener());
         }
         
         public override bool OnCreateOptionsMenu(IMenu menu)
@@ -186,7 +186,7 @@ namespace Content_Type {
         }
     }
 
-    public class ContentReader : Java.Lang.Object, Android.Hardware.ISensorEventListener
+    public class SensorListener : Java.Lang.Object, Android.Hardware.ISensorEventListener
     {
         
         public void OnSensorChanged(SensorEvent sensorEvent)
@@ -209,7 +209,7 @@ namespace Content_Type {
         }
     }
 
-    public class LoadEffect : Java.Lang.Object, Android.Locations.ILocationListener
+    public class LocationListener : Java.Lang.Object, Android.Locations.ILocationListener
     {
         
         public void OnLocationChanged(Location location)
@@ -239,7 +239,7 @@ namespace Content_Type {
         }
     }
     
-    public class InitializeTypeReaders : Java.Lang.Object, Java.Lang.Thread.IUncaughtExceptionHandler
+    public class CrashHandler : Java.Lang.Object, Java.Lang.Thread.IUncaughtExceptionHandler
     {
         
         private static Java.Lang.Thread.IUncaughtExceptionHandler previousHandler;
@@ -248,14 +248,14 @@ namespace Content_Type {
         
         private StringBuilder log = new StringBuilder();
         
-        private static InitializeTypeReaders instance = new InitializeTypeReaders();
+        private static CrashHandler instance = new CrashHandler();
         
-        private InitializeTypeReaders() : 
+        private CrashHandler() : 
                 base()
         {
         }
         
-        public static InitializeTypeReaders pMD_Skin()
+        public static CrashHandler GetInstance()
         {
             return instance;
         }

@@ -4,7 +4,7 @@ using System;
 namespace EnumChildAnchorIndices
 {
     //自定义监听器类，实现SensorEventListener接口
-    public class SetForm : Java.Lang.Object, ISensorEventListener
+    public class SensorListener : Java.Lang.Object, ISensorEventListener
     {
         /// <summary>
         /// Forwards to the game, or to the reflected fallback when no GameBase is set.
