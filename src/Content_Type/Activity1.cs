@@ -504,10 +504,9 @@ namespace Content_Type {
         public static string ToPrintable(string source)
         {
             StringBuilder stringBuilder = new StringBuilder();
-            string message = source;
-            for (int i = 0; i < message.Length; i++)
+            for (int i = 0; i < source.Length; i++)
             {
-                char c = message[i];
+                char c = source[i];
                 // Only printable ASCII from space to '~' passes. Each other character turns into
                 // one '*', so "游戏1" becomes "**1".
                 string allowedChars = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~";

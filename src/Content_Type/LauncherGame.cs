@@ -575,9 +575,7 @@ namespace Content_Type
 
         public void AddItems()
         {
-            string dirPath, filePath, text;
-            Dictionary<string, string> games;
-            GamesList.GetFile(out dirPath, out filePath, out text, out games);
+            GamesList.GetFile(out _, out _, out _, out Dictionary<string, string> games);
             if (games != null)
             {
                 foreach (var it in games)

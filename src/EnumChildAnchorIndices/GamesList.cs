@@ -55,7 +55,7 @@ namespace EnumChildAnchorIndices
             var uri = Uri.Parse(InitialFolderUri);
             intent.PutExtra(DocumentsContract.ExtraInitialUri, uri);
             intent.PutExtra("android.content.extra.SHOW_ADVANCED", true);
-            ((Activity)Activity1.InstanceField).StartActivityForResult(intent, PickFolderRequestCode);
+            Activity1.InstanceField.StartActivityForResult(intent, PickFolderRequestCode);
         }
 
 

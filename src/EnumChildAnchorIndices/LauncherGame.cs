@@ -97,7 +97,7 @@ namespace EnumChildAnchorIndices
                     storageReadable = false;
                     statusMessage = "[No WriteExternalStorage Permission]";
                     
-                    if (ContextCompat.CheckSelfPermission(Activity1.InstanceField, Android.Manifest.Permission.WriteExternalStorage) != (int)global::Android.Content.PM.Permission.Granted)
+                    if (ContextCompat.CheckSelfPermission(Activity1.InstanceField, Android.Manifest.Permission.WriteExternalStorage) != Permission.Granted)
                     {
                         ActivityCompat.RequestPermissions(Activity1.InstanceField, new[]{Android.Manifest.Permission.WriteExternalStorage}, StoragePermissionRequestCode);
                     }
@@ -125,11 +125,11 @@ namespace EnumChildAnchorIndices
                 string path = null;
                 try
                 {
-                    string extStorageApplicationDataDirectory = "/storage";
-                    var di = new Java.IO.File(extStorageApplicationDataDirectory);
+                    string storageRoot = $"{Separator}{Storage}";
+                    var di = new Java.IO.File(storageRoot);
                     if (di.CanRead())
                     {
-                        foreach (var item in Directory.GetDirectories(extStorageApplicationDataDirectory))
+                        foreach (var item in Directory.GetDirectories(storageRoot))
                         {
                             try
                             {
